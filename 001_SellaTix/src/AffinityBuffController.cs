@@ -1,0 +1,10 @@
+// Controller class for the Affinity Buff View Model
+
+
+public class AffinityBuffController : AffinityBuffControllerBase
+{
+    public override void InitializeAffinityBuff(AffinityBuffViewModel affinityBuff)
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+// Controller class for the Enemy View Model
+
+public class EnemyController : EnemyControllerBase
+{
+    public override void InitializeEnemy(EnemyViewModel enemy)
+    {
+
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using TalviTec.GameCardSdk;
+using Stores;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Invert.uBehaviours;
+
+[UBCategoryAttribute("Component")]
+[UBHelpAttribute("The  attached to this  (null if there is none attached).")]
+public class GetComponentAudio : UBAction
+{
+    [UBRequiredAttribute()]
+    public UBObject _Component = new UBObject(typeof(UnityEngine.Component));
+    [UBRequiredAttribute()]
+    [UBRequireVariableAttribute()]
+    public UBObject _Result = new UBObject(typeof(UnityEngine.AudioSource));
+    public GetComponentAudio()
+    {
+    }
+    /// <summary>
+    /// Stores the component's AudioSource, or null when none is attached, in the result variable.
+    /// </summary>
+    protected override void PerformExecute(IUBContext context)
+    {
+        // Casting to object makes this a plain reference check that skips any overloaded equality.
+        if ((object)_Result != null)
+        {
+            ((UBVariable<UnityEngine.Object>)_Result).SetValue(context, (UnityEngine.Object)_Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.AudioSource>());
+        }
+    }
+    public override string ToString()
+    {
+        return string.Format("Get audio from {0}", (object)((UBVariableBase)_Component).ToString(base.RootContainer));
+    }
+
+    public override void WriteCode(IUBCSharpGenerator sb)
+    {
+        // The tokens repeat the field names, so renaming a field means editing this template.
+        sb.AppendExpression("#_Result# = #_Component#.audio");
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+[DiagramInfo("DungeonCrawler")]
+public class WeaponViewModel : EquipmentViewModel
+{
+	public readonly P<int> _StrengthProperty = new P<int>();
+
+	public Sprite VSprite;
+
+    /// <summary>
+    /// Damage per affinity; ResetAffinities puts every Affinity in with 0.
+    /// </summary>
+    public Dictionary<Affinity, int> DamageTypes;
+	
+	public virtual int Strength
+	{
+		get { return _StrengthProperty.Value; }
+		set
+		{
+			_StrengthProperty.Value = value;
+		}
+	}
+	
+	/// <summary>
+	/// Non-zero affinities are joined by commas, with the equipment buff details on the next line.
+	/// </summary>
+	public override string Details
+    {
+        get
+        {
+            List<string> keys = new List<string>();
+            foreach (KeyValuePair<Affinity, int> kvp in DamageTypes)
+            {
+                if (kvp.Value != 0)
+                {
+                    keys.Add(string.Format(HBLocalization.GetLocalText("weapon_dmg"), kvp.Value, kvp.Key));
+                }
+            }
+
+            // Needs at least one non-zero affinity.
+            string concatDmg = keys[0];
+
+            for (int i = 1; i < keys.Count; ++i)
+            {
+                concatDmg = string.Format("{0}, {1}", concatDmg, keys[i]);
+            }
+
+            return string.Format("{0}\n{1}", concatDmg, base.Details);
+        }
+    }
+
+    public void ResetAffinities()
+    {
+        DamageTypes = new Dictionary<Affinity, int>();
+
+        Affinity[] affs = System.Enum.GetValues(typeof(Affinity)) as Affinity[];
+
+        foreach (Affinity a in affs)
+        {
+            DamageTypes[a] = 0;
+        }
+    }
+}
