@@ -26,7 +26,6 @@ public abstract class BuffPotionViewBase : ItemViewBase
     [HideInInspector]
     public GameObject _BuffPrefab;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public ViewBase _Buff;
 

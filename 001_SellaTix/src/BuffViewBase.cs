@@ -32,19 +32,13 @@ public abstract class BuffViewBase : ViewBase
     [HideInInspector]
     [UFRequireInstanceMethod("DescriptionChanged")]
     public bool _BindDescription;
-    /// <summary>
-    /// Duration is a float and, not being serialized, starts at 0 unless set in code.
-    /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public float _Duration;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Name;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Description;
 

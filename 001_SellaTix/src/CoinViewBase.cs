@@ -23,11 +23,7 @@ public abstract class CoinViewBase : ItemViewBase
     [HideInInspector]
     [UFRequireInstanceMethod("ValueChanged")]
     public bool _BindValue;
-    /// <summary>
-    /// Not serialized, so Value is 0 unless set in code before InitializeViewModel copies it.
-    /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _Value;
 

@@ -33,19 +33,12 @@ public abstract class EnemyViewBase : EntityViewBase
     [UFRequireInstanceMethod("RankChanged")]
     public bool _BindRank;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Type;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Class;
-    /// <summary>
-    /// Not serialized, so it stays at the enum's zero value unless set in code before
-    /// InitializeViewModel.
-    /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public Ranks _Rank;
 

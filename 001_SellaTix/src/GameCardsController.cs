@@ -104,7 +104,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
         // OptInStatus is set to UNSUBSCRIBED on every call, whatever HasCompletedTutorials
         // returns; the check above only decides whether the log line prints. ResetOptInStatus is
         // the only place shown that sets it back to SUBSCRIBED.
-        GameCardSdk.Instance.Options.OptInStatus = OptInStatus.UNSUBSCRIBED;
+        GameCardSdk.Instance.Options.OptInStatus = OptInStatus.Unsubscribed;
 
     }
 
@@ -125,7 +125,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
 
     public void ResetOptInStatus()
     {
-        GameCardSdk.Instance.Options.OptInStatus = OptInStatus.SUBSCRIBED;
+        GameCardSdk.Instance.Options.OptInStatus = OptInStatus.Subscribed;
     }
 
     public void customFunction()
@@ -145,7 +145,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     public void ShowSpinnerBeforeVideoDaily(int minSpinnerValue, int maxSpinnerValue, int rewardValue)
     {
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.PRE_REWARD;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.BeforeVideo;
         dailyRewardOffer.MinBonusValue = minSpinnerValue;
         // The maximum spinner value goes into BonusValue, and MinBonusValue holds the minimum.
         dailyRewardOffer.BonusValue = maxSpinnerValue; //min 0; max 99
@@ -162,7 +162,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     {
         // Built in gift type 1 Collect based on watching video first.
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.PRE_REWARD;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.BeforeVideo;
         dailyRewardOffer.MinBonusValue = 5;
         dailyRewardOffer.BonusValue = 30; //min 0; max 99
         dailyRewardOffer.RewardValue = 20;
@@ -181,7 +181,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     {
         // Built in gift type 2 click Collect first then watch video.
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.POST_REWARD;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.AfterVideo;
         dailyRewardOffer.MinBonusValue = minSpinnerValue;
         dailyRewardOffer.BonusValue = maxSpinnerValue; //min 0; max 99
         dailyRewardOffer.RewardValue = rewardValue;
@@ -196,7 +196,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     {
         // Built in gift type 2 click Collect first then watch video.
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.POST_REWARD;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.AfterVideo;
         dailyRewardOffer.MinBonusValue = 5;
         dailyRewardOffer.BonusValue = 30; //min 0; max 99
         dailyRewardOffer.RewardValue = 20;
@@ -211,7 +211,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     {
         //Built in gift no bonus option. Gift type 4
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.NONE;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.NoSpinner;
         // With SpinnerMode.NONE, MinBonusValue is left untouched. The bonus is the fixed
         // dailyBonusValue.
         dailyRewardOffer.BonusValue = dailyBonusValue; //min 0; max 99
@@ -226,7 +226,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     {
         //Built in gift no bonus option. Gift type 4
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
-        dailyRewardOffer.SpinnerMode = SpinnerMode.NONE;
+        dailyRewardOffer.SpinnerMode = SpinnerMode.NoSpinner;
         dailyRewardOffer.BonusValue = 30; //min 0; max 99
         dailyRewardOffer.RewardValue = 20;
 
@@ -309,14 +309,14 @@ public class GameCardsController : MonoSingleton<GameCardsController>
             // previous entry's value a second time. For example, a DAILY worth 40, then a
             // RESOURCE, then an OPT_IN worth 500 gives 540.
             totalRewardValue = 0;
-            if (pair.Value.Type == Reward.RewardType.DAILY)
+            if (pair.Value.Type == Reward.RewardType.Daily)
             {
                 totalRewardValue = (pair.Value as DailyReward).TotalRewardValue;
                 // Only DAILY and OPT_IN entries are redeemed here. Other types stay in the
                 // received set for CollectResourceRewards and CollectRescueRewards.
                 GameCardSdk.Instance.RedeemReward(pair.Key);
             }
-            else if (pair.Value.Type == Reward.RewardType.OPT_IN)
+            else if (pair.Value.Type == Reward.RewardType.OptIn)
             {
                 totalRewardValue = (pair.Value as OptInReward).RewardValue;
                 GameCardSdk.Instance.RedeemReward(pair.Key);
@@ -334,7 +334,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
         IDictionary<string, Reward> receivedRewards = GameCardSdk.Instance.ReceiveRewards();
         foreach (KeyValuePair<string, Reward> pair in receivedRewards)
         {
-            if (pair.Value.Type == Reward.RewardType.RESOURCE)
+            if (pair.Value.Type == Reward.RewardType.Resource)
             {
                 ResourceReward resourceReward = pair.Value as ResourceReward;
                 // The value is assigned, not added, so with several RESOURCE rewards only the last
@@ -355,7 +355,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
 
         foreach (KeyValuePair<string, Reward> pair in receivedRewards)
         {
-            if (pair.Value.Type == Reward.RewardType.REDUCTION)
+            if (pair.Value.Type == Reward.RewardType.TimeReduction)
             {
 
                 // Any REDUCTION reward counts as a rescue and is redeemed with no further check.
@@ -364,7 +364,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
 
 
             }
-            else if (pair.Value.Type == Reward.RewardType.REMINDER)
+            else if (pair.Value.Type == Reward.RewardType.TurnReminder)
             {
                 // A REMINDER counts as a rescue only if its video was watched, but it is redeemed
                 // either way, so an unwatched reminder is consumed without effect.

@@ -335,7 +335,7 @@ public class GameView : BaseGameViewBase
 			var typeOrder = tNames.Length.OrderedIndex().Shuffle();
 			for(int j = 0; j < tCt; j++){
 				var enemies = SingleResource<ResourceMap>.Singleton.EnemiesByType[tNames[typeOrder[j]]];
-				var compat = enemies.Where(x => x._Rank == lRank);
+				var compat = enemies.Where(x => (int)x._Rank == lRank);
 				if(compat.Count() > 0)
 					return compat.RandomElement();
 			}
@@ -425,8 +425,8 @@ public class GameView : BaseGameViewBase
 			if(lRank < 0)
 				lRank = rank - lRank;
 			var allItems = SingleResource<ResourceMap>.Singleton.ItemsPotion;
-			allItems = allItems.Concat(SingleResource<ResourceMap>.Singleton.ItemsCastable);
-			var compat = allItems.Where(x => x._Rank == lRank);
+			allItems = allItems.Concat(SingleResource<ResourceMap>.Singleton.ItemsCastable).ToArray();
+			var compat = allItems.Where(x => (int)x._Rank == lRank);
 			if(compat.Count() > 0)
 				return compat.RandomElement();
 		}
@@ -441,7 +441,7 @@ public class GameView : BaseGameViewBase
 		// coin count (7..14) as the rank, which this cap always cuts to 2.
 		rank = Mathf.Min(rank, 2);	// No paper coins ever
 	
-		var compat = SingleResource<ResourceMap>.Singleton.ItemsCoin.Where(x => x._Rank == rank);
+		var compat = SingleResource<ResourceMap>.Singleton.ItemsCoin.Where(x => (int)x._Rank == rank);
 		if(compat.Count() > 0)
 			return SpawnManager.SpawnItem(compat.RandomElement(), pos) as CoinViewBase;
 		return null;

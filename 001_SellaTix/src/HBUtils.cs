@@ -177,7 +177,7 @@ public static class HBUtils
 /// <returns>The element.</returns>
 /// <param name="set">Set.</param>
 /// <typeparam name="T">The 1st type parameter.</typeparam>
-    public static T RandomElement<T>(IEnumerable<T> set)
+    public static T RandomElement<T>(this IEnumerable<T> set)
     {
         // The sequence is enumerated twice; an empty set makes the index invalid and ElementAt
         // throws.
@@ -189,7 +189,7 @@ public static class HBUtils
 	/// <returns>The ordered array.</returns>
 	/// <param name="size">Size.</param>
 	/// <param name="origin">Origin.</param>
-	public static int[] OrderedIndex(int size, int origin = 0)
+	public static int[] OrderedIndex(this int size, int origin = 0)
 	{
 		int[] indices = new int[size];
 		
@@ -208,7 +208,7 @@ public static class HBUtils
 	/// <returns>The shuffled array.</returns>
 	/// <param name="set">Set.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T[] Shuffle<T>(T[] set)
+	public static T[] Shuffle<T>(this T[] set)
     {
         // The input array is never changed; the shuffled copy is returned.
         T[] sset = set.Clone() as T[];

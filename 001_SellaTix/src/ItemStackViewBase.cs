@@ -38,23 +38,16 @@ public abstract class ItemStackViewBase : ViewBase
     [HideInInspector]
     [UFRequireInstanceMethod("IsSelectedChanged")]
     public bool _BindIsSelected;
-    /// <summary>
-    /// These fields are NonSerialized, so they start as null, 0 or false unless set in code.
-    /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public ViewBase _TheItem;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _Quantity;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _FavoriteIndex;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _IsSelected;
 

@@ -57,43 +57,33 @@ public abstract class ItemViewBase : ViewBase
     [UFRequireInstanceMethod("DescriptionChanged")]
     public bool _BindDescription;
     /// <summary>
-    /// These fields are NonSerialized, so they hold null, 0 or false unless set in code.
     /// InitializeViewModel copies all nine into the model.
     /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _IsInstant;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _IsConsumable;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Name;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _UISpriteName;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public Ranks _Rank;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _ForSale;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _Cost;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _GemCost;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public string _Description;
 

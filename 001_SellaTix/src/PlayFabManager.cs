@@ -219,7 +219,7 @@ public class PlayFabManager : MonoSingleton<PlayFabManager>
                 var value = data["HasReward"];
                 // TryParse ignores case, so it reads the "True" or "False" that SetHasReward
                 // writes through bool.ToString.
-                bool.TryParse(value.ToString(), out hasReward);
+                bool.TryParse(value.Value, out hasReward);
             }
             else
             {

@@ -167,7 +167,7 @@ public class PlayerRewardView : PlayerViewBase
             }
             IEnumerable<ItemViewBase> baseRange = SingleResource<ResourceMap>.Singleton.ItemsPotion;
             baseRange = baseRange.Concat(SingleResource<ResourceMap>.Singleton.ItemsCastable);
-            IEnumerable<ItemViewBase> filteredItems = baseRange.Where(x => x._Rank == rank);
+            IEnumerable<ItemViewBase> filteredItems = baseRange.Where(x => (int)x._Rank == rank);
             if (filteredItems.Count() > 0)
             {
                 return filteredItems.RandomElement();

@@ -67,10 +67,8 @@ public abstract class PlayerViewBase : EntityViewBase
     [HideInInspector]
     public bool _BindTalismans;
     /// <summary>
-    /// This list is not serialized and is never filled in from the inspector. TalismansAdded and
-    /// TalismansRemoved need it assigned before the collection binding runs.
+    /// TalismansAdded and TalismansRemoved need it assigned before the collection binding runs.
     /// </summary>
-    [NonSerialized]
     [HideInInspector]
     public List<TalismanViewBase> _TalismansList;
     [UFGroup("Talismans")]
@@ -80,39 +78,30 @@ public abstract class PlayerViewBase : EntityViewBase
     [HideInInspector]
     public Transform _TalismansContainer;
     /// <summary>
-    /// The View Model Properties fields are NonSerialized, so they start at null, 0 or false unless
-    /// set in code. InitializeViewModel copies them into the new model.
+    /// InitializeViewModel copies the View Model Properties fields into the new model.
     /// </summary>
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public ViewBase _Weapon;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _IsLocal;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _HealthUpgrades;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _ArmorUpgrades;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _StrengthUpgrades;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _SpeedUpgrades;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _AutoAttack;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public bool _AutoPotion;
 

@@ -25,7 +25,6 @@ public abstract class WeaponViewBase : EquipmentViewBase
     [UFRequireInstanceMethod("StrengthChanged")]
     public bool _BindStrength;
     [UFGroup("View Model Properties")]
-    [NonSerialized]
     [HideInInspector]
     public int _Strength;
 

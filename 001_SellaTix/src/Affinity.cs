@@ -1,0 +1,9 @@
+/// <summary>
+/// Damage and resistance element.
+/// </summary>
+public enum Affinity
+{
+    Physical,
+    Fire,
+    Ice
+}

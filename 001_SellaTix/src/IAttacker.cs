@@ -1,0 +1,6 @@
+using System;
+
+public interface IAttacker
+{
+    event EventHandler EventAttack;
+}

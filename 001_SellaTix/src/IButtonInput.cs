@@ -1,0 +1,7 @@
+/// <summary>
+/// Receiver of button presses and releases.
+/// </summary>
+public interface IButtonInput
+{
+    void SetButton(InputCode code, bool pressed);
+}

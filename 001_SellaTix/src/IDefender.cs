@@ -1,0 +1,6 @@
+using System;
+
+public interface IDefender
+{
+    event EventHandler EventHit;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IMortal
+{
+    event EventHandler EventDeath;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Logical input channel passed to input receivers.
+/// </summary>
+public enum InputCode
+{
+    Look,
+    Cursor,
+    Cancel
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SellaTix
+{
+    public interface IDismissable
+    {
+        event Action EventDismiss;
+        void Dismiss();
+    }
+}

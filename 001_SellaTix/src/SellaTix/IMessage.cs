@@ -1,0 +1,7 @@
+namespace SellaTix
+{
+    public interface IMessage
+    {
+        string Message { get; set; }
+    }
+}
