@@ -100,11 +100,10 @@ public class GameCardsController : MonoSingleton<GameCardsController>
         optInRewardOffer.MaxRewardValue = 3000;
         Debug.Log("GameCard: Initialize");
         if (!HasCompletedTutorials())
+        {
             Debug.Log("GameCard: IF you haven't finished the tutorial then set to OptInStatus.Unsubscribed");
-        // OptInStatus is set to UNSUBSCRIBED on every call, whatever HasCompletedTutorials
-        // returns; the check above only decides whether the log line prints. ResetOptInStatus is
-        // the only place shown that sets it back to SUBSCRIBED.
-        GameCardSdk.Instance.Options.OptInStatus = OptInStatus.Unsubscribed;
+            GameCardSdk.Instance.Options.OptInStatus = OptInStatus.Unsubscribed;
+        }
 
     }
 

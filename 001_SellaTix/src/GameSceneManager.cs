@@ -133,8 +133,8 @@ public class GameSceneManager : GameSceneManagerBase {
 		Debug.Log("GameCardInit Passed");
 
 
-		// Only while a tutorial is unfinished, a coroutine polls every 0.1 s and updates the
-		// reward offer once both are done.
+		// Only while a tutorial is unfinished, a coroutine polls every 0.1 s and sets the opt-in
+		// status to Unknown and updates the reward offer once both are done.
 		if (!HasCompletedTutorials())
 		{
 			StartCoroutine(SetGameCardToUnknownAfterTutorialComplete());
@@ -207,6 +207,7 @@ public class GameSceneManager : GameSceneManagerBase {
 		}
 		Debug.Log("GameCard: finish first part of tutorial,  OptInStatus.Unknown OptInRewardOffer Updated");
 
+		GameCardSdk.Instance.Options.OptInStatus = OptInStatus.Unknown;
 		OptInRewardOffer offer = GameCardSdk.Instance.Options.OptInRewardOffer;
 		offer.MinRewardValue = 500; offer.MaxRewardValue = 3000;
 

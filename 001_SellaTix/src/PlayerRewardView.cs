@@ -18,7 +18,7 @@ public class PlayerRewardView : PlayerViewBase
     public static bool DisplayReward;
     public static bool DisplayCoinReward;
     /// <summary>
-    /// Cash added and GoldSpent increased on claim, even when the item reward path opened the
+    /// Cash added and GoldAcquired increased on claim, even when the item reward path opened the
     /// window.
     /// </summary>
     public static int CoinsToGive;
@@ -114,7 +114,7 @@ public class PlayerRewardView : PlayerViewBase
     {
         GameSceneManager scene = GameManager.ActiveSceneManager as GameSceneManager;
 		BaseGame.Cash += CoinsToGive;
-		scene.AchievementsController.Achievements.GoldSpent += CoinsToGive;
+		scene.AchievementsController.Achievements.GoldAcquired += CoinsToGive;
         ExecuteCommand(BaseGame.SaveData);
     }
 

@@ -5,43 +5,43 @@ using UnityEngine;
 
 public class PlaylistController
 {
-    public List<AudioClip> Songs = new List<AudioClip>();   // the playlist, set by the scene (host) or a test
-    public AudioClip CurrentPlaylistClip;
-    public float PlaylistVolume = 1f;
+	public List<AudioClip> Songs = new List<AudioClip>();   // the playlist, set by the scene (host) or a test
+	public AudioClip CurrentPlaylistClip;
+	public float PlaylistVolume = 1f;
 }
 
 public static class MasterAudio
 {
-    public static List<string> PlayedSounds = new List<string>();
-    public static List<KeyValuePair<float, float>> PlaylistFades = new List<KeyValuePair<float, float>>();  // (target volume, seconds)
-    public static bool MixerMuted;
-    public static PlaylistController OnlyPlaylistController = new PlaylistController();
+	public static List<string> PlayedSounds = new List<string>();
+	public static List<KeyValuePair<float, float>> PlaylistFades = new List<KeyValuePair<float, float>>();  // (target volume, seconds)
+	public static bool MixerMuted;
+	public static PlaylistController OnlyPlaylistController = new PlaylistController();
 
-    public static void PlaySound(string soundGroup)
-    {
-        PlayedSounds.Add(soundGroup);
-    }
+	public static void PlaySound(string soundGroup)
+	{
+		PlayedSounds.Add(soundGroup);
+	}
 
-    public static void MuteEverything()
-    {
-        MixerMuted = true;
-    }
+	public static void MuteEverything()
+	{
+		MixerMuted = true;
+	}
 
-    public static void UnmuteEverything()
-    {
-        MixerMuted = false;
-    }
+	public static void UnmuteEverything()
+	{
+		MixerMuted = false;
+	}
 
-    // The fade ends at once.
-    public static void FadePlaylistToVolume(float targetVolume, float fadeTime)
-    {
-        PlaylistFades.Add(new KeyValuePair<float, float>(targetVolume, fadeTime));
-        OnlyPlaylistController.PlaylistVolume = targetVolume;
-    }
+	// The fade ends at once.
+	public static void FadePlaylistToVolume(float targetVolume, float fadeTime)
+	{
+		PlaylistFades.Add(new KeyValuePair<float, float>(targetVolume, fadeTime));
+		OnlyPlaylistController.PlaylistVolume = targetVolume;
+	}
 
-    public static void TriggerRandomPlaylistClip()
-    {
-        var songs = OnlyPlaylistController.Songs;
-        if (songs.Count > 0) OnlyPlaylistController.CurrentPlaylistClip = songs[Random.Range(0, songs.Count)];
-    }
+	public static void TriggerRandomPlaylistClip()
+	{
+		var songs = OnlyPlaylistController.Songs;
+		if (songs.Count > 0) OnlyPlaylistController.CurrentPlaylistClip = songs[Random.Range(0, songs.Count)];
+	}
 }

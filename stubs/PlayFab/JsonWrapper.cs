@@ -4,16 +4,16 @@ using Newtonsoft.Json;
 
 namespace PlayFab.Json
 {
-    public static class JsonWrapper
-    {
-        public static string SerializeObject(object obj)
-        {
-            return JsonConvert.SerializeObject(obj);
-        }
+	public static class JsonWrapper
+	{
+		public static string SerializeObject(object obj)
+		{
+			return JsonConvert.SerializeObject(obj);
+		}
 
-        public static T DeserializeObject<T>(string json)
-        {
-            return JsonConvert.DeserializeObject<T>(json);
-        }
-    }
+		public static T DeserializeObject<T>(string json)
+		{
+			return JsonConvert.DeserializeObject<T>(json);
+		}
+	}
 }

@@ -264,14 +264,14 @@ public static class ViewExtensions
     }
 }
 
-/// <summary>A behaviour beside a view; it knows its view from Awake and is bound right after it.</summary>
+/// <summary>A behaviour on a view or under it; it knows its view (the nearest up the hierarchy) from Awake and is bound right after it.</summary>
 public class ViewComponent : MonoBehaviour
 {
     public ViewBase View { get; private set; }
 
     public virtual void Awake()
     {
-        View = GetComponent<ViewBase>();
+        for (Transform t = transform; View == null && t != null; t = t.parent) View = t.GetComponent<ViewBase>();
     }
 
     public virtual void Bind(ViewBase view)
