@@ -1,6 +1,6 @@
 // The game's start: builds the scene as the Unity player loads it, runs frames and reads commands, one a line, from
 // standard input or the file given as the first argument:
-//   tap X Y | click OBJECT METHOD | key KEYCODE | wait SECONDS | collect | show | quit
+//   tap X Y | click OBJECT METHOD | key KEYCODE | wait SECONDS | collect [SECONDS AHEAD] | show | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -38,7 +38,7 @@ public static class Program
 			KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
 			Input.SetKey(k, true); EngineLoop.Frame(); Input.SetKey(k, false); EngineLoop.Frame(); break;
 		case "wait": EngineLoop.Run(F(w[1])); break;
-		case "collect": Console.WriteLine("Collected " + GameCardSdk.CollectDueCards() + " GameCard(s)"); EngineLoop.Frame(); break;
+		case "collect": Console.WriteLine("Collected " + GameCardSdk.CollectDueCards(w.Length > 1 ? F(w[1]) : 0) + " GameCard(s)"); EngineLoop.Frame(); break;
 		case "show": Show(); break;
 		case "quit": Application.Quit(); break;
 		default: Console.WriteLine("Unknown command: " + w[0]); break;

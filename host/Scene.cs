@@ -44,6 +44,7 @@ public static class Scene
 			"_EnemiesLabel", Label(hudGo, "EnemiesLabel"), "_LevelUpBadge", Label(hudGo, "LevelUpBadge"),
 			"_XPBar", Add<UIProgressBar>(hudGo, "XPBar"), "_EnemiesBar", Add<UIProgressBar>(hudGo, "EnemiesBar"),
 			"_LevelUpMessage", Node("LevelUpMessage", hudGo, active: false));
+		Node("MuteButton", hudGo).GetComponent<UIToggle>().onChange.Add(new EventDelegate(hud, "ToggleMute"));
 
 		GameObject storeGo = Node("GameStoreView", ui, active: false);
 		storeGo.transform.localPosition = new Vector3(30f, 0f, 0f);
@@ -75,6 +76,7 @@ public static class Scene
 			"_TabBlocker", Node("TabBlocker", phGo, active: false), "_HandleBlocker", Node("HandleBlocker", phGo, active: false),
 			"_HUDWipes", new UITweener[0], "_IndicatorLeft", Node("Left", ind).transform, "_IndicatorRight", Node("Right", ind).transform,
 			"_IndicatorUp", Node("Up", ind).transform, "_IndicatorDown", Node("Down", ind).transform);
+		foreach (string n in new[] { "AutoAttack", "AutoPotion" }) Node(n, phGo).AddComponent<UIButton>().onClick.Add(new EventDelegate(ph, "Toggle" + n));
 
 		// The drawer: menu, inventory, status and talismans, off screen to the right.
 		GameObject menuGo = Node("PlayerMenuHUD", ui, active: false);
@@ -84,6 +86,8 @@ public static class Scene
 		tab0.group = tab1.group = 1; tab0.startsActive = true;
 		Set(menu, "_DrawerHandle", Button<UIToggle>(menuGo, "DrawerHandle", -1.5f, 0f), "_DrawerTween", Add<UITweener>(menuGo, "DrawerTween"),
 			"_AdTween", Add<UITweener>(menuGo, "AdTween"), "_Tabs", new[] { tab0, tab1 }, "_MoreGamesEdgeCover", Add<UITexture>(menuGo, "MoreGamesEdgeCover"));
+		Node("DrawerHandle", menuGo).GetComponent<UIToggle>().onChange.Add(new EventDelegate(menu, "ToggleDrawer"));
+		foreach (UIToggle t in new[] { tab0, tab1 }) t.onChange.Add(new EventDelegate(menu, "NotifyTab"));
 
 		GameObject invGo = Node("PlayerInventory", menuGo);
 		PlayerInventory inv = Player<PlayerInventory>(invGo, "State", "Weapon", "Inventory");
@@ -116,8 +120,8 @@ public static class Scene
 		rew.RewardIcon = Add<UISprite>(rew.RewardWindow, "Icon");
 		rew.RewardCountLabel = Label(rew.RewardWindow, "Count");
 		rew.PauseButtonGO = Node("PauseButton", rewGo);
-		rew.ButtonSprite = Add<UISprite>(rew.PauseButtonGO, "Sprite");
-		rew.ButtonLabel = Label(rew.PauseButtonGO, "Label");
+		rew.ButtonSprite = Add<UISprite>(rew.RewardWindow, "ClaimButton");
+		rew.ButtonLabel = Label(rew.RewardWindow, "ClaimLabel");
 
 		GameObject adGo = Node("OfferAdView", ui);
 		OfferAdView ad = adGo.AddComponent<OfferAdView>();

@@ -246,7 +246,7 @@ public class UISelectable : BaseUISelectable
 
         if (null != sel)
         {
-            sel.Select();
+            sel.ForceSelect();
         }
     }
 
