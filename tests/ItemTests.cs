@@ -1,0 +1,220 @@
+// Jobs 14-22: loot and pickups, XP and level-ups, stat upgrades, the inventory, potions and buffs, castables, weapons,
+// talismans and boss fights, each from where a player reaches it in the started game.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class ItemTests
+{
+	// The game in play past the tutorials: the first room's wave is coming.
+	static GameFixture Start()
+	{
+		GameFixture g = new GameFixture();
+		Assert.True(g.Boot());
+		g.Game.DidMeleeTutorial = g.Game.DidItemTutorial = g.Game.DidUpgradeTutorial = true;
+		Assert.True(g.Play());
+		g.Run(2f);
+		return g;
+	}
+
+	static ItemViewBase Drop(string path, Vector3 pos) { return SpawnManager.SpawnItem(SingleResource<ResourceMap>.Singleton.Items[path], pos); }
+	static Vector3 Pos(GameFixture g) { return g.Player.XForm.position; }
+	static string Label(GameFixture g, string path) { return g.Find(path).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void KilledFoesDropLootThatThePlayerPicksUp()
+	{
+		using (GameFixture g = Start()) {
+			GameGlobals gg = SingleResource<GameGlobals>.Singleton;
+			gg.KeyDropChance = gg.CoinDropChance = gg.ItemDropChance = 1f;
+			g.Click("PlayerHUD", "ToggleAutoAttack");
+			Assert.True(g.RunUntil(() => g.Game.EnemiesDefeated > 0, 30f));
+			g.Click("PlayerHUD", "ToggleAutoAttack");
+			ItemViewBase[] loot = SpawnManager.AllItems.Where(i => !(i is OrbView)).ToArray();
+			Assert.Contains(loot, i => i is KeyView);
+			Assert.Contains(loot, i => i is CoinView);
+			Assert.True(g.RunUntil(() => g.Game.TotalXP > 0, 5f));
+			foreach (ItemViewBase i in loot) { g.Tap(i.transform.position.x, i.transform.position.y); g.Run(1f); }
+			Assert.True(g.Game.Cash > 0);
+			Assert.Contains(g.Player.Inventory, s => s.TheItem.Name == "Boss Key");
+			Assert.StartsWith("+ ", Label(g, "PlayerInventory/PickupInfo"));
+		}
+	}
+
+	[Fact]
+	public void AnOrbsXPRaisesTheLevel()
+	{
+		using (GameFixture g = Start()) {
+			OrbView orb = (OrbView)Drop("Pickup/orb-xp01", Pos(g) + Vector3.up);
+			orb.Orb.XP = 100;
+			orb.Attractor = g.Player.XForm;
+			Assert.True(g.RunUntil(() => g.Game.Level == 2, 5f));
+			Assert.Equal(2, g.Player.Level);
+			Assert.Equal(400, g.Game.NextXP);
+			Assert.Equal("1 Point", Label(g, "PlayerStatus/UpgradePoints"));
+			Assert.EndsWith("2", Label(g, "GameHUD/LevelLabel"));
+		}
+	}
+
+	[Fact]
+	public void AnUpgradeRaisesMaxHealth()
+	{
+		using (GameFixture g = Start()) {
+			g.Game.TotalXP = 100;
+			g.Run(0.1f);
+			int hp = g.Player.CurrentHealth, armor = g.Player.Armor;
+			g.Click("PlayerStatus", "UpgradeHealth");
+			Assert.Equal(110, g.Player.Health);
+			Assert.Equal(hp + 10, g.Player.CurrentHealth);
+			Assert.Equal(armor, g.Player.Armor);
+			Assert.Equal("0 Points", Label(g, "PlayerStatus/UpgradePoints"));
+			g.Click("PlayerStatus", "UpgradeHealth");
+			Assert.Equal(110, g.Player.Health);
+		}
+	}
+	static ItemStackGUI Stack(string name) { return (ItemStackGUI)PlayerInventory.Singleton.FindStack(name); }
+	static void Tap(GameFixture g, Component c) { g.Tap(c.transform.position.x, c.transform.position.y); }
+
+	// Picks an item up where the player stands, as when walking over it.
+	static ItemStackGUI PickUp(GameFixture g, string path, string name)
+	{
+		Drop(path, Pos(g));
+		g.Run(0.6f);
+		return Stack(name);
+	}
+
+	[Fact]
+	public void AStackMovesBetweenSlotsAndIsDiscardedInTheTrash()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI bomb = PickUp(g, "Pickup/bomb01", "Bomb");
+			Assert.Equal(0, bomb.ItemStack.FavoriteIndex);
+			Vector2 from = bomb.transform.position, to = g.Find("PlayerInventory/Slots/slot07").transform.position;
+			UICamera.Press(from); g.Run(0.2f); UICamera.Drag(to); g.Run(0.1f); UICamera.Release(to); g.Run(0.1f);
+			Assert.Equal(1, bomb.ItemStack.FavoriteIndex);
+			Assert.Equal("slot07", bomb.transform.parent.name);
+			Vector2 trash = PlayerInventory.Singleton.TrashSlot.position;
+			UICamera.Press(to); g.Run(0.2f); UICamera.Drag(trash); g.Run(0.1f); UICamera.Release(trash); g.Run(0.1f);
+			Assert.True(g.Find("PlayerInventory/TrashDialog").activeSelf);
+			g.Click("PlayerInventory", "ConfirmDiscard");
+			Assert.DoesNotContain(g.Player.Inventory, s => s.TheItem.Name == "Bomb");
+			Assert.False(g.Find("PlayerInventory/TrashDialog") != null);
+		}
+	}
+
+	[Fact]
+	public void AHealthPotionHealsOverItsDuration()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI potion = PickUp(g, "Pickup/potion-health01", "Health Potion");
+			g.Player.CurrentHealth = 40;
+			Tap(g, potion);
+			Assert.Same(potion, InputManager.Singleton.SelectedItem);
+			g.Tap(0f, 0f);
+			Assert.NotNull(g.Player.GetBuff("Regen (Health Potion)"));
+			Assert.Equal(0, potion.ItemStack.Quantity);
+			Assert.True(g.RunUntil(() => g.Player.GetBuff("Regen (Health Potion)") == null, 6f));
+			Assert.True(g.Player.CurrentHealth > 90);
+		}
+	}
+
+	[Fact]
+	public void AStrengthPotionRaisesStrengthForAWhile()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI potion = PickUp(g, "Pickup/potion-strength01", "Strength Potion");
+			int armor = g.Player.Armor;
+			Tap(g, potion);
+			g.Tap(0f, 0f);
+			Assert.Equal(40, g.Player.Strength);
+			Assert.Equal(armor, g.Player.Armor);
+			Assert.True(g.RunUntil(() => g.Player.Strength == 20, 11f));
+		}
+	}
+
+	[Fact]
+	public void AutoPotionDrinksWhenHealthIsLow()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI potion = PickUp(g, "Pickup/potion-health01", "Health Potion");
+			g.Click("PlayerHUD", "ToggleAutoPotion");
+			g.Player.CurrentHealth = 25;
+			g.Find<PlayerView>().ReceiveHit(10, Affinity.Physical, true);
+			Assert.NotNull(g.Player.GetBuff("Regen (Health Potion)"));
+			Assert.Equal(0, potion.ItemStack.Quantity);
+		}
+	}
+
+	[Fact]
+	public void ABombThrownAtAFoeExplodes()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI bomb = PickUp(g, "Pickup/bomb01", "Bomb");
+			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0, 10f));
+			EnemyViewBase foe = SpawnManager.AllEnemies[0];
+			Tap(g, bomb);
+			Tap(g, foe);
+			Assert.Contains(SpawnManager.AllMisc, m => m.GetComponent<AreaDamage>() != null);
+			g.Run(0.1f);
+			Assert.True(foe.Enemy.CurrentHealth < foe.Enemy.Health);
+			Assert.Equal(0, bomb.ItemStack.Quantity);
+		}
+	}
+
+	[Fact]
+	public void TappingAWeaponStackEquipsIt()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI blade = PickUp(g, "Pickup/sword-flame01", "Flame Blade");
+			Assert.Equal("Swordfish", g.Player.Weapon.Name);
+			Tap(g, blade);
+			Assert.Equal("Flame Blade", g.Player.Weapon.Name);
+			Assert.True(blade.ItemStack.IsSelected);
+			Assert.False(Stack("Swordfish").ItemStack.IsSelected);
+			Assert.True(g.Find<Striker>().DamageTypes[Affinity.Fire] > 0);
+			Assert.NotNull(g.Player.GetBuff("Fire Resist (Flame Blade)"));
+		}
+	}
+
+	[Fact]
+	public void TheTalismanDropsAfterEnoughKillsAndLightsUpItsTile()
+	{
+		using (GameFixture g = Start()) {
+			foreach (EnemyViewBase e in SingleResource<ResourceMap>.Singleton.Enemies.Values) g.Player.EnemiesDefeatedByName[e._Name] = 9;
+			g.Click("PlayerHUD", "ToggleAutoAttack");
+			Assert.True(g.RunUntil(() => SpawnManager.AllItems.Any(i => i is TalismanView), 30f));
+			g.Click("PlayerHUD", "ToggleAutoAttack");
+			TalismanView drop = SpawnManager.AllItems.OfType<TalismanView>().First();
+			g.Run(1f);
+			Tap(g, drop);
+			Assert.True(g.RunUntil(() => g.Player.HasTalisman("Slime Talisman"), 2f));
+			Assert.Equal(new[] { "Slime Talisman" }, g.Data.Talismans);
+			TalismanGUI tile = g.Find<PlayerTalismans>().GetComponentsInChildren<TalismanGUI>(true).Single(t => t.Talisman.Name == "Slime Talisman");
+			Assert.Equal(Color.white, tile.IconSprite.color);
+			tile.Select();
+			Assert.Contains("Wards off the cold.", Label(g, "PlayerTalismans/Description"));
+		}
+	}
+
+	[Fact]
+	public void TheBossKeyBringsABossWhoseDeathPaysOut()
+	{
+		using (GameFixture g = Start()) {
+			ItemStackGUI key = PickUp(g, "Pickup/key-boss01", "Boss Key");
+			Tap(g, key);
+			g.Tap(0f, 0f);
+			Assert.True(g.Game.BossStage);
+			g.Click("PlayerHUD", "ToggleAutoAttack");
+			Assert.True(g.RunUntil(() => SpawnManager.AllEnemies.Any(e => e is BossView), 90f));
+			Assert.True(g.Find("GameView/VersusOverlay") == null);
+			BossView boss = SpawnManager.AllEnemies.OfType<BossView>().Single();
+			Assert.False(g.Game.BossStage);
+			g.Player.CurrentHealth = g.Player.Health = 10000;
+			Assert.True(g.RunUntil(() => g.Game.BossesDefeated == 1, 120f));
+			Assert.True(g.Game.KilledBoss);
+			Assert.True(SpawnManager.AllItems.Count(i => i is CoinView) >= 7);
+		}
+	}
+}
