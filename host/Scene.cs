@@ -191,6 +191,9 @@ public static class Scene
 	{
 		T view = go.AddComponent<T>();
 		view.ResolveName = "LocalPlayer";
+		// Whichever view asks first makes the shared model: give it the player's own stats, as the player prefab has them.
+		PlayerView pv = Resources.Load<GameObject>("Player/main-character").GetComponent<PlayerView>();
+		Set(view, "_Health", pv._Health, "_Armor", pv._Armor, "_Speed", pv._Speed, "_Strength", pv._Strength);
 		Bind(view, binds);
 		return view;
 	}

@@ -48,8 +48,6 @@ public class PlayerView : PlayerViewBase, IMortal, IAttacker, IDefender {
 		PlayerViewModel data = viewModel as PlayerViewModel;
 		data.DataLoaded = false;
 		data.XForm = transform;
-		// The shared model may have been made by a HUD view first: take this prefab's stats as the base.
-		data.InitStats ();
 		data.ResetResistances ();
 		data.ResetDamage ();
     }
