@@ -27,7 +27,7 @@ public static class Scene
 		Bind(game, "GameState", "RoomsCleared", "EnemiesLeft", "BossStage");
 		Wall(world, "WallTop", 0f, 3.4f, 10.8f, 1f); Wall(world, "WallBottom", 0f, -3.4f, 10.8f, 1f);
 		Wall(world, "WallLeft", -5.4f, 0f, 1f, 7.8f); Wall(world, "WallRight", 5.4f, 0f, 1f, 7.8f);
-		Set(game, "_DoorIndicator", Node("DoorIndicator", world, UILayer), "_DoorCountdown", Label(world, "DoorCountdown"),
+		Set(game, "_DoorIndicator", Node("DoorIndicator", world, UILayer), "_DoorCountdown", Label(world, "DoorIndicator/DoorCountdown"),
 			"_VersusOverlay", Seq(world, "VersusOverlay"), "_BossPortrait", Add<UI2DSprite>(world, "BossPortrait"),
 			"_PlayerPortrait", Add<UI2DSprite>(world, "PlayerPortrait"), "_BossName", Label(world, "BossName"), "_PlayerName", Label(world, "PlayerName"),
 			"_MeleeTutorial", Tut("Melee"), "_ItemTutorial", Tut("Item"), "_UpgradeTutorial", Tut("Upgrade"));
