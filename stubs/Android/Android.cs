@@ -131,7 +131,6 @@ namespace android.util
 {
 	public static class Base64
 	{
-		public const int DEFAULT = 0;
 		public const int NO_PADDING = 1;
 		public const int NO_WRAP = 2;
 

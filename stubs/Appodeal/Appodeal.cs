@@ -9,7 +9,6 @@ namespace AppodealAds.Unity.Common
 	public interface IRewardedVideoAdListener
 	{
 		void onRewardedVideoLoaded();
-		void onRewardedVideoFailedToLoad();
 		void onRewardedVideoShown();
 		void onRewardedVideoClosed();
 		void onRewardedVideoFinished(int amount, string name);
@@ -20,7 +19,7 @@ namespace AppodealAds.Unity.Api
 {
 	public static class Appodeal
 	{
-		public const int NONE = 0, INTERSTITIAL = 1, BANNER = 2, REWARDED_VIDEO = 4;
+		public const int REWARDED_VIDEO = 4;
 
 		public static string AppKey;
 		public static int InitializedTypes;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace PlayFab.ClientModels
 {
-	public enum UserDataPermission { Private, Public }
+	public enum UserDataPermission { Private }
 
 	public class GetPlayerCombinedInfoRequestParams
 	{
@@ -69,19 +69,11 @@ namespace PlayFab.ClientModels
 		public UserDataPermission? Permission;
 	}
 
-	public class ItemInstance { public string ItemId, ItemInstanceId, ItemClass; }
+	public class ItemInstance { }
 
-	public class CatalogItem
-	{
-		public string ItemId, ItemClass, DisplayName, Description;
-		public Dictionary<string, uint> VirtualCurrencyPrices;
-	}
+	public class CatalogItem { }
 
-	public class StoreItem
-	{
-		public string ItemId;
-		public Dictionary<string, uint> VirtualCurrencyPrices;
-	}
+	public class StoreItem { }
 
 	public class UpdateUserDataRequest
 	{

@@ -3,8 +3,7 @@
 // object's name without a "Pool" suffix). Spawn reuses a despawned instance of the prefab or
 // instantiates one, places it, parents it under the pool's group, activates it and sends OnSpawned
 // (OnSpawned(SpawnPool) if that is the handler's form); Despawn sends OnDespawned and deactivates it,
-// at once or after a delay of scaled time. A spawned ParticleSystem is played and despawned by itself
-// once it has stopped playing.
+// at once or after a delay of scaled time. A spawned ParticleSystem is played.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,8 +29,6 @@ namespace PathologicalGames
 				return p;
 			}
 		}
-
-		public SpawnPool Create(string name) { return new GameObject(name + "Pool").AddComponent<SpawnPool>(); }
 
 		internal void Add(SpawnPool pool) { mPools[pool.poolName] = pool; }
 		internal void Remove(SpawnPool pool) { SpawnPool p; if (mPools.TryGetValue(pool.poolName, out p) && p == pool) mPools.Remove(pool.poolName); }
@@ -120,16 +117,7 @@ namespace PathologicalGames
 			Transform t = Spawn(prefab.transform, pos, rot);
 			ParticleSystem ps = t.GetComponent<ParticleSystem>();
 			ps.Play();
-			StartCoroutine(DespawnWhenDone(ps));
 			return ps;
-		}
-
-		IEnumerator DespawnWhenDone(ParticleSystem ps)
-		{
-			Transform t = ps.transform;
-			yield return null;
-			while (ps != null && ps.isPlaying && IsSpawned(t)) yield return null;
-			if (ps != null && IsSpawned(t)) Despawn(t);
 		}
 
 		public bool IsSpawned(Transform instance)
@@ -159,12 +147,6 @@ namespace PathologicalGames
 		{
 			yield return new WaitForSeconds(seconds);
 			Despawn(instance);
-		}
-
-		public void DespawnAll()
-		{
-			foreach (PrefabPool p in mPrefabPools)
-				foreach (Transform t in p.spawned.ToArray()) Despawn(t);
 		}
 	}
 }

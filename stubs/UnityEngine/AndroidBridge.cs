@@ -99,11 +99,6 @@ namespace UnityEngine
 			return Convert<T>(CallMethod(methodName, false, args));
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			CallMethod(methodName, true, args);
-		}
-
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			return Convert<T>(CallMethod(methodName, true, args));

@@ -245,7 +245,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public class Shader : Object

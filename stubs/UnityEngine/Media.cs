@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: animation, audio, sprites, renderers, particles and fonts. Nothing is
-// drawn or heard; each records what is set on it, and the assets are blank placeholders with a name.
+// drawn or heard; most record what is set on them, and the assets are blank placeholders with a name.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -52,22 +52,16 @@ namespace UnityEngine
 
 	public sealed class ParticleSystemRenderer : Renderer { }
 
-	// Plays for its duration and then lives for its particles' lifetime (Unity's defaults: 5 s each).
 	public class ParticleSystem : Component
 	{
-		public float duration = 5f, startLifetime = 5f;
-		float started;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; started = Time.time; }
-		public void Stop() { isPlaying = false; }
-		public bool IsAlive() { return isPlaying && Time.time < started + duration + startLifetime; }
+		public void Play() { }
 	}
 
 	// Legacy components that the code only names as types.
 	public class ParticleEmitter : Component { }
 	public class Rigidbody : Component { }
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { }
 
 	public sealed class Font : Object
 	{

@@ -24,7 +24,6 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		// Deferred to the end of the frame (after t seconds of scaled time); DestroyImmediate is at once.
 		public static void Destroy(Object obj, float t = 0f) { if (obj != null) EngineLoop.destroyQueue.Add(new KeyValuePair<Object, double>(obj, EngineLoop.time + t)); }

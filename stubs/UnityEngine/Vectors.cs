@@ -17,9 +17,7 @@ namespace UnityEngine
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -51,12 +49,8 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }

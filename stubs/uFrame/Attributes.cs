@@ -29,7 +29,6 @@ public class UFRequireInstanceMethod : Attribute
     public string MethodName { get; private set; }
 }
 
-namespace Invert.Core { internal static class CoreNamespace { } }
 namespace Invert.Core.GraphDesigner { internal static class GraphDesignerNamespace { } }
 namespace Invert.IOC { internal static class IocNamespace { } }
 namespace Invert.Data { internal static class DataNamespace { } }

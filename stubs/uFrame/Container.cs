@@ -18,11 +18,6 @@ public class GameContainer
         RegisterInstance(typeof(T), instance, null, injectNow);
     }
 
-    public void RegisterInstance<T>(T instance, string name, bool injectNow = true)
-    {
-        RegisterInstance(typeof(T), instance, name, injectNow);
-    }
-
     public void RegisterInstance(Type type, object instance, string name = null, bool injectNow = true)
     {
         _instances[(type, name ?? "")] = instance;
