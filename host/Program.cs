@@ -1,6 +1,6 @@
 // The game's start: builds the scene as the Unity player loads it, runs frames and reads commands, one a line, from
 // standard input or the file given as the first argument:
-//   tap X Y | click OBJECT METHOD | key KEYCODE | wait SECONDS | collect [SECONDS AHEAD] | show | quit
+//   tap X Y | drag X1 Y1 X2 Y2 | click OBJECT METHOD | key KEYCODE | wait SECONDS | collect [SECONDS AHEAD] | show | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,9 @@ public static class Program
 	{
 		switch (w[0]) {
 		case "tap": UICamera.Tap(new Vector2(F(w[1]), F(w[2]))); EngineLoop.Frame(); break;
+		case "drag": // press and hold, move, release: a touch dragging a widget
+			Vector2 a = new Vector2(F(w[1]), F(w[2])), b = new Vector2(F(w[3]), F(w[4]));
+			UICamera.Press(a); EngineLoop.Run(0.2f); UICamera.Drag(b); EngineLoop.Run(0.1f); UICamera.Release(b); EngineLoop.Frame(); break;
 		case "click": Click(w[1], w[2]); EngineLoop.Frame(); break;
 		case "key":
 			KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
