@@ -15,6 +15,9 @@ public static class Scene
 	{
 		GameObject gsmGo = Root("GameSceneManager", 0), ui = Root("UI Root", UILayer), cam = Root("Main Camera", UILayer);
 		GameObject world = Root("GameView", 0), pf = Root("PlayFabManager", 0), cards = Root("GameCardsController", 0);
+		// The project's 2D layer collision matrix: the player's attacks pass the player, the enemies' hazards the enemies.
+		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Attack"), LayerMask.NameToLayer("Player"));
+		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hazard"), LayerMask.NameToLayer("Enemy"));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>().orthographicSize = 3.5f;
 		cam.AddComponent<UICamera>();

@@ -158,7 +158,9 @@ public class InterfaceTests
 			ItemStackGUI scroll = Loot(g, "Fireball Scroll");
 			UICamera.Click(scroll.gameObject);
 			g.Tap(3f, -1f);
-			Assert.True(g.RunUntil(() => SpawnManager.AllMisc.Any(t => t.name.StartsWith("fire-burst01")), 3));
+			// The fireball flies from its caster to the tapped point and bursts there.
+			Assert.True(g.RunUntil(() => SpawnManager.AllMisc.Any(t => t.name.StartsWith("fire-burst01") && t.gameObject.activeSelf
+				&& Vector3.Distance(t.position, new Vector3(3f, -1f, 0f)) < 1f), 3));
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		// Unity's built-in layers, then the game's own from 8 on.
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Attack", "Hazard" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Attack", "Hazard", "Player", "Enemy" };
 
 		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
 	}
@@ -131,6 +131,15 @@ namespace UnityEngine
 			return t0 <= t1;
 		}
 
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+		// The project's layer collision matrix: pairs of layers whose colliders never touch.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
+			else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+		}
+
 		// Called by the engine loop after FixedUpdate at each fixed step.
 		internal static void FixedStep(float dt)
 		{
@@ -147,6 +156,7 @@ namespace UnityEngine
 					// Unity reports contacts only where a trigger is involved here and at least one side has a body.
 					if (!all[i].isTrigger && !all[j].isTrigger) continue;
 					if (bodies[i] == null && bodies[j] == null || bodies[i] == bodies[j]) continue;
+					if (ignored.Contains((all[i].gameObject.layer, all[j].gameObject.layer))) continue;
 					Bounds a = bounds[i], b = bounds[j];
 					if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y) continue;
 					var key = (all[i], all[j]);
@@ -172,6 +182,6 @@ namespace UnityEngine
 			if (body != null && body.gameObject != go) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 
-		internal static void ResetAll() { touching.Clear(); stepTime = 0.02f; }
+		internal static void ResetAll() { touching.Clear(); ignored.Clear(); stepTime = 0.02f; }
 	}
 }
