@@ -160,7 +160,7 @@ public class InterfaceTests
 			g.Tap(3f, -1f);
 			// The fireball flies from its caster to the tapped point and bursts there.
 			Assert.True(g.RunUntil(() => SpawnManager.AllMisc.Any(t => t.name.StartsWith("fire-burst01") && t.gameObject.activeSelf
-				&& Vector3.Distance(t.position, new Vector3(3f, -1f, 0f)) < 1f), 3));
+				&& (t.position - new Vector3(3f, -1f, 0f)).magnitude < 1f), 3));
 		}
 	}
 }
