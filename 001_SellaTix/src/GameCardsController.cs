@@ -211,7 +211,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
         //Built in gift no bonus option. Gift type 4
         DailyRewardOffer dailyRewardOffer = GameCardSdk.Instance.GetRewardOffer<DailyRewardOffer>();
         dailyRewardOffer.SpinnerMode = SpinnerMode.NoSpinner;
-        // With SpinnerMode.NONE, MinBonusValue is left untouched. The bonus is the fixed
+        // With SpinnerMode.NoSpinner, MinBonusValue is left untouched. The bonus is the fixed
         // dailyBonusValue.
         dailyRewardOffer.BonusValue = dailyBonusValue; //min 0; max 99
         dailyRewardOffer.RewardValue = rewardValue;

@@ -424,8 +424,8 @@ public class GameView : BaseGameViewBase
 			int lRank = rank - i;
 			if(lRank < 0)
 				lRank = rank - lRank;
-			var allItems = SingleResource<ResourceMap>.Singleton.ItemsPotion;
-			allItems = allItems.Concat(SingleResource<ResourceMap>.Singleton.ItemsCastable).ToArray();
+			IEnumerable<ItemViewBase> allItems = SingleResource<ResourceMap>.Singleton.ItemsPotion;
+			allItems = allItems.Concat(SingleResource<ResourceMap>.Singleton.ItemsCastable);
 			var compat = allItems.Where(x => (int)x._Rank == lRank);
 			if(compat.Count() > 0)
 				return compat.RandomElement();
