@@ -2,9 +2,8 @@
 // com.unity3d.player.UnityPlayer.currentActivity, android.content.Context (getSharedPreferences, getContentResolver,
 // MODE_*), SharedPreferences with its Editor, android.util.Base64 and Base64InputStream, and
 // android.provider.Settings$Secure (android_id). SharedPreferences keep their values in files under
-// Context.DataFolder: UnityEngine.Application.persistentDataPath when the engine stand-in has it, else the folder
-// named by the environment variable SELLATIX_DATA, else a folder in the temp directory. android_id is a random id
-// kept in that folder, so it is stable per data folder.
+// Context.DataFolder, which is UnityEngine.Application.persistentDataPath. android_id is a random id kept in that
+// folder, so it is stable per data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,8 +37,7 @@ namespace android.content
 		{
 			get
 			{
-				string path = typeof(Context).Assembly.GetType("UnityEngine.Application")?.GetProperty("persistentDataPath")?.GetValue(null) as string;
-				return path ?? Environment.GetEnvironmentVariable("SELLATIX_DATA") ?? Path.Combine(Path.GetTempPath(), "sellatix-data");
+				return UnityEngine.Application.persistentDataPath;
 			}
 		}
 
@@ -165,10 +163,7 @@ namespace android.provider
 					return null;
 				string file = Path.Combine(android.content.Context.DataFolder, "android_id");
 				if (!File.Exists(file))
-				{
-					Directory.CreateDirectory(android.content.Context.DataFolder);
 					File.WriteAllText(file, Guid.NewGuid().ToString("N").Substring(0, 16));
-				}
 				return File.ReadAllText(file);
 			}
 		}

@@ -23,10 +23,7 @@ namespace java.lang
 
 		public static Class forName(string className)
 		{
-			Type t = typeof(Class).Assembly.GetType(className.Replace('$', '+'));
-			if (t == null)
-				throw new TypeLoadException("java.lang.ClassNotFoundException: " + className);
-			return new Class(t);
+			return new Class(UnityEngine.AndroidJavaObject.FindClass(className));
 		}
 
 		public bool isInstance(object obj)

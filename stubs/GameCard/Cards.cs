@@ -25,6 +25,12 @@ namespace com.talvitec.gamecard
 
 		internal abstract Reward Collect(System.Random random);
 
+		// A random value from the smaller of a and b to the larger, both included.
+		internal static int Between(System.Random random, int a, int b)
+		{
+			return random.Next(Math.Min(a, b), Math.Max(a, b) + 1);
+		}
+
 		public Date getExpirationTime()
 		{
 			return expirationTime ?? new Date(scheduledTime.getTime() + lifetime);
@@ -103,7 +109,7 @@ namespace com.talvitec.gamecard.offer
 		internal override Reward Collect(System.Random random)
 		{
 			int bonus = spinnerMode == SPINNER_MODE_NO_SPINNER ? bonusValue
-				: random.Next(Math.Min(minBonusValue, bonusValue), Math.Max(minBonusValue, bonusValue) + 1);
+				: Between(random, minBonusValue, bonusValue);
 			return new DailyReward(this, rewardValue + bonus);
 		}
 
@@ -127,7 +133,7 @@ namespace com.talvitec.gamecard.offer
 
 		internal override Reward Collect(System.Random random)
 		{
-			return new OptInReward(this, random.Next(Math.Min(minRewardValue, maxRewardValue), Math.Max(minRewardValue, maxRewardValue) + 1));
+			return new OptInReward(this, Between(random, minRewardValue, maxRewardValue));
 		}
 
 		public int getMinRewardValue() { return minRewardValue; }

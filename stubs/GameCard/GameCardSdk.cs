@@ -171,8 +171,7 @@ namespace com.talvitec.gamecard
 			java.io.ObjectOutputStream output = new java.io.ObjectOutputStream(bytes);
 			output.writeObject(reward);
 			output.close();
-			context.getSharedPreferences(unity.GameCardReceiver.SHARED_PREFERENCE_ID_REWARDS, Context.MODE_PRIVATE | Context.MODE_MULTI_PROCESS).edit()
-				.putString("reward_" + Guid.NewGuid().ToString("N"), android.util.Base64.encodeToString(bytes.toByteArray(), android.util.Base64.NO_PADDING | android.util.Base64.NO_WRAP)).apply();
+			PutNew(context, unity.GameCardReceiver.SHARED_PREFERENCE_ID_REWARDS, "reward_", android.util.Base64.encodeToString(bytes.toByteArray(), android.util.Base64.NO_PADDING | android.util.Base64.NO_WRAP));
 			Metric(context, offer, "collected");
 		}
 
@@ -183,8 +182,14 @@ namespace com.talvitec.gamecard
 
 		private static void Metric(Context context, RewardOffer offer, string step)
 		{
-			context.getSharedPreferences(unity.GameCardReceiver.SHARED_PREFERENCE_ID_METRICS, Context.MODE_PRIVATE | Context.MODE_MULTI_PROCESS).edit()
-				.putString("metric_" + Guid.NewGuid().ToString("N"), Now + "," + RewardOffer.Kinds[offer.getType()] + "_" + step).apply();
+			PutNew(context, unity.GameCardReceiver.SHARED_PREFERENCE_ID_METRICS, "metric_", Now + "," + RewardOffer.Kinds[offer.getType()] + "_" + step);
+		}
+
+		// Keeps value under a new key, prefix and a fresh id, in the named SharedPreferences.
+		private static void PutNew(Context context, string preferences, string prefix, string value)
+		{
+			context.getSharedPreferences(preferences, Context.MODE_PRIVATE | Context.MODE_MULTI_PROCESS).edit()
+				.putString(prefix + Guid.NewGuid().ToString("N"), value).apply();
 		}
 
 		public class Options

@@ -22,11 +22,9 @@ public class EventDelegate
 	{
 		if (mCallback != null) { mCallback(); return true; }
 		if (target == null || string.IsNullOrEmpty(methodName)) return false;
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			MethodInfo m = t.GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (m != null) { m.Invoke(target, null); return true; }
-		}
+		bool takesArg;
+		MethodInfo m = EngineLoop.FindMethod(target.GetType(), methodName, 0, out takesArg);
+		if (m != null && !takesArg) { m.Invoke(target, null); return true; }
 		Debug.LogWarning("EventDelegate: " + target.GetType().Name + " has no method " + methodName);
 		return false;
 	}

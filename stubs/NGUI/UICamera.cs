@@ -178,7 +178,8 @@ public class UICamera : MonoBehaviour
 
 	void Update()
 	{
-		if (FindObjectOfType<UICamera>() != this) return;
+		// Only the first active UICamera sends keys; it is looked for only in a frame where one went down.
+		if (!System.Array.Exists(mKeys, Input.GetKeyDown) || FindObjectOfType<UICamera>() != this) return;
 		foreach (KeyCode k in mKeys)
 			if (Input.GetKeyDown(k)) Notify(mSelected != null ? mSelected : fallThrough, "OnKey", k);
 	}

@@ -120,18 +120,11 @@ namespace PathologicalGames
 			return ps;
 		}
 
-		public bool IsSpawned(Transform instance)
-		{
-			PrefabPool pool;
-			return instance != null && mOwner.TryGetValue(instance, out pool) && pool.spawned.Contains(instance);
-		}
-
 		// An instance that is not spawned from this pool is only warned about.
 		public void Despawn(Transform instance)
 		{
-			if (!IsSpawned(instance)) { Debug.LogWarning("Pool " + poolName + ": " + (instance != null ? instance.name : "null") + " is not spawned here"); return; }
-			PrefabPool pool = mOwner[instance];
-			pool.spawned.Remove(instance);
+			PrefabPool pool;
+			if (instance == null || !mOwner.TryGetValue(instance, out pool) || !pool.spawned.Remove(instance)) { Debug.LogWarning("Pool " + poolName + ": " + (instance != null ? instance.name : "null") + " is not spawned here"); return; }
 			instance.gameObject.SendMessage("OnDespawned", this, SendMessageOptions.DontRequireReceiver);
 			instance.gameObject.SetActive(false);
 			if (instance.parent != group) instance.parent = group;

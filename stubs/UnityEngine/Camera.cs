@@ -17,7 +17,5 @@ namespace UnityEngine
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-
-		internal static void ResetAll() { }
 	}
 }

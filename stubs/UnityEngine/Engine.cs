@@ -37,11 +37,10 @@ namespace UnityEngine
 			Time.Reset();
 			QuitRequested = false;
 			building = suspend = 0;
-			Application.dataPath = dataPath ?? Environment.GetEnvironmentVariable("SELLATIX_DATA");
+			Application.dataPath = dataPath;
 			PlayerPrefs.Clear();
 			Resources.Clear();
 			Input.ResetAll();
-			Camera.ResetAll();
 			Physics2D.ResetAll();
 			Random.InitState(seed);
 		}
@@ -104,7 +103,8 @@ namespace UnityEngine
 			foreach (Behaviour b in behaviours.ToArray()) if (b.isOn && b.started && b.alive) Send(b, message);
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name, int args)
+		// A method named name taking args arguments (0 or 1), else the one taking the other count; takesArg tells which.
+		internal static MethodInfo FindMethod(Type type, string name, int args, out bool takesArg)
 		{
 			MethodInfo[] found;
 			if (!methods.TryGetValue((type, name), out found)) {
@@ -116,15 +116,18 @@ namespace UnityEngine
 					}
 				methods[(type, name)] = found;
 			}
-			return found[args] ?? found[1 - args];
+			if (found[args] == null) args = 1 - args;
+			takesArg = args == 1;
+			return found[args];
 		}
 
 		// Calls the named method (with arg if it takes one); exceptions are logged, as Unity does.
 		internal static bool Send(object target, string name, object arg = null)
 		{
-			MethodInfo m = FindMethod(target.GetType(), name, arg != null ? 1 : 0);
+			bool takesArg;
+			MethodInfo m = FindMethod(target.GetType(), name, arg != null ? 1 : 0, out takesArg);
 			if (m == null) return false;
-			try { m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
+			try { m.Invoke(target, takesArg ? new[] { arg } : null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return true;
 		}

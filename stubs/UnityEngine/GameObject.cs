@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject go in EngineLoop.objects.ToArray()) if (go.alive && go.activeInHierarchy && go.name == name) return go;
+			foreach (GameObject go in EngineLoop.objects) if (go.activeInHierarchy && go.name == name) return go;
 			return null;
 		}
 

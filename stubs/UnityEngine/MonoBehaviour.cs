@@ -12,12 +12,13 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
-			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+			bool takesArg;
+			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0, out takesArg);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Coroutine.Start(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), null);
+			return Coroutine.Start(this, (IEnumerator)m.Invoke(this, takesArg ? new[] { value } : null), null);
 		}
 		public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
 		public void StopAllCoroutines() { Stop(c => true); }

@@ -35,17 +35,18 @@ namespace UnityEngine
 
 		// Active objects only, as in Unity.
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
+		public static Object FindObjectOfType(Type type) { foreach (Object o in Active(type)) return o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Active(type)).ToArray(); }
+
+		// Walks the engine's list itself: nothing here runs the game's code, so the list cannot change meanwhile.
+		static IEnumerable<Object> Active(Type type)
 		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in EngineLoop.objects.ToArray()) {
-				if (!go.alive || !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
+			foreach (GameObject go in EngineLoop.objects) {
+				if (!go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) yield return go;
+				foreach (Component c in go.components) if (type.IsInstanceOfType(c)) yield return c;
 			}
-			return found.ToArray();
 		}
 
 		static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)

@@ -76,7 +76,7 @@ namespace UnityEngine
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
 			if (isKinematic) return;
-			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1f : Physics2D.stepTime);
+			velocity += force / mass * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
 		}
 
 		internal void Step(float dt)
@@ -96,7 +96,6 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		internal static float stepTime = 0.02f;
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		static Collider2D[] Live()
@@ -143,7 +142,6 @@ namespace UnityEngine
 		// Called by the engine loop after FixedUpdate at each fixed step.
 		internal static void FixedStep(float dt)
 		{
-			stepTime = dt;
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) body.Step(dt);
 
 			Collider2D[] all = Live();
@@ -182,6 +180,6 @@ namespace UnityEngine
 			if (body != null && body.gameObject != go) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 
-		internal static void ResetAll() { touching.Clear(); ignored.Clear(); stepTime = 0.02f; }
+		internal static void ResetAll() { touching.Clear(); ignored.Clear(); }
 	}
 }
