@@ -33,13 +33,9 @@ public static class Program
 	{
 		switch (w[0]) {
 		case "tap": UICamera.Tap(new Vector2(F(w[1]), F(w[2]))); EngineLoop.Frame(); break;
-		case "drag": // press and hold, move, release: a touch dragging a widget
-			Vector2 a = new Vector2(F(w[1]), F(w[2])), b = new Vector2(F(w[3]), F(w[4]));
-			UICamera.Press(a); EngineLoop.Run(0.2f); UICamera.Drag(b); EngineLoop.Run(0.1f); UICamera.Release(b); EngineLoop.Frame(); break;
+		case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4]))); EngineLoop.Frame(); break;
 		case "click": Click(w[1], w[2]); EngineLoop.Frame(); break;
-		case "key":
-			KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
-			Input.SetKey(k, true); EngineLoop.Frame(); Input.SetKey(k, false); EngineLoop.Frame(); break;
+		case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
 		case "wait": EngineLoop.Run(F(w[1])); break;
 		case "collect": Console.WriteLine("Collected " + GameCardSdk.CollectDueCards(w.Length > 1 ? F(w[1]) : 0) + " GameCard(s)"); EngineLoop.Frame(); break;
 		case "show": Show(); break;
@@ -47,6 +43,23 @@ public static class Program
 		default: Console.WriteLine("Unknown command: " + w[0]); break;
 		}
 	}
+
+	// Press and hold, move, release: a touch dragging a widget from a to b.
+	public static void Drag(Vector2 a, Vector2 b)
+	{
+		UICamera.Press(a); EngineLoop.Run(0.2f); UICamera.Drag(b); EngineLoop.Run(0.1f); UICamera.Release(b);
+	}
+
+	// A key pressed for a frame and released for a frame.
+	public static void Key(KeyCode k)
+	{
+		Input.SetKey(k, true); EngineLoop.Frame(); Input.SetKey(k, false); EngineLoop.Frame();
+	}
+
+	public static GameSceneManager Manager { get { return GameManager.ActiveSceneManager as GameSceneManager; } }
+
+	// The game's view model, null until the scene manager's controller has set it up.
+	public static BaseGameViewModel Game { get { return Manager == null || Manager.BaseGameController == null ? null : Manager.BaseGameController.BaseGame; } }
 
 	// Finds an active object by name or path ("UI Root/GameHUD").
 	public static GameObject Find(string nameOrPath)
@@ -77,8 +90,7 @@ public static class Program
 	{
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (l.enabled && !string.IsNullOrEmpty(l.text)) Console.WriteLine("label " + l.name + ": " + l.text.Replace("\n", " | "));
-		GameSceneManager gsm = GameManager.ActiveSceneManager as GameSceneManager;
-		BaseGameViewModel g = gsm == null || gsm.BaseGameController == null ? null : gsm.BaseGameController.BaseGame;
+		BaseGameViewModel g = Game;
 		if (g == null) { Console.WriteLine("game: not set up"); return; }
 		Console.WriteLine(string.Format("game: state {0}, level {1}, XP {2}, cash {3}, gems {4}, stage {5}", g.GameState, g.Level, g.TotalXP, g.Cash, g.Gems, g.RoomsCleared));
 		PlayerViewModel p = g.LocalPlayer;

@@ -14,7 +14,7 @@ public class BootTests
 			Assert.True(g.Play());
 			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 			Assert.Contains(g.Player, g.Game.Players);
-			Assert.NotNull(g.Find<GameView>().GetComponentInChildren<PlayerView>());
+			Assert.NotNull(g.PlayerView);
 		}
 	}
 
@@ -34,14 +34,12 @@ public class BootTests
 	[Fact]
 	public void QuitSavesAndTheNextStartLoads()
 	{
-		string path;
 		using (GameFixture g = new GameFixture()) {
 			Assert.True(g.Play());
 			g.Player.Name = "Tester";
 			g.Player.AutoAttack = true;
 			g.Quit();
-			path = g.DataPath;
-			using (GameFixture again = new GameFixture(path)) {
+			using (GameFixture again = new GameFixture(g.DataPath)) {
 				Assert.True(again.Boot());
 				Assert.Equal("Tester", again.Player.Name);
 				Assert.True(again.Player.AutoAttack);
@@ -56,7 +54,7 @@ public class BootTests
 			Assert.True(g.Boot());
 			string fmt = HBLocalization.GetLocalText("upg_points");
 			Assert.NotEqual("upg_points", fmt);
-			Assert.Equal(string.Format(fmt, 0), g.Find("PlayerStatus/UpgradePoints").GetComponent<UILabel>().text);
+			Assert.Equal(string.Format(fmt, 0), g.Text("PlayerStatus/UpgradePoints"));
 		}
 	}
 

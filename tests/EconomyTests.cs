@@ -1,6 +1,4 @@
 // Jobs 23-27: the in-game store, the gem packs, the rewarded video, the reward popup, the lifetime statistics.
-using System;
-using System.IO;
 using System.Linq;
 using AppodealAds.Unity.Api;
 using UnityEngine;
@@ -23,16 +21,13 @@ public class EconomyTests
 	// The game as a player who finished the tutorials (the melee one keeps the player unhurt) plays it: in the first room.
 	static void PlayPastTutorials(GameFixture g)
 	{
-		Assert.True(g.Boot());
-		g.Game.DidMeleeTutorial = g.Game.DidItemTutorial = g.Game.DidUpgradeTutorial = true;
-		g.Data.DidMeleeTutorial = g.Data.DidItemTutorial = g.Data.DidUpgradeTutorial = true;
-		g.Click("GameView", "TapSplash");
+		Assert.True(g.Play(tutorialsDone: true));
 		Assert.True(g.RunUntil(() => g.Game.GameStarted, 30f));
 	}
 
 	static void Die(GameFixture g)
 	{
-		g.Find<PlayerView>().ReceiveHit(100000, Affinity.Physical, true);
+		g.PlayerView.ReceiveHit(100000, Affinity.Physical, true);
 	}
 
 	static AchievementsViewModel Stats(GameFixture g) { return g.Manager.AchievementsController.Achievements; }
@@ -126,27 +121,21 @@ public class EconomyTests
 	[Fact]
 	public void PlayTimeAndDeathsAreSavedAndLoadedWithThePlayerData()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "sellatix-tests", Guid.NewGuid().ToString("N"));
-		try {
-			float played;
-			using (GameFixture g = new GameFixture(data)) {
-				PlayPastTutorials(g);
-				float start = Stats(g).TimePlayed;
-				g.Run(3f);
-				Die(g);
-				Assert.True(g.RunUntil(() => g.Game.GameState == GameStates.Shutdown, 5f));
-				played = Stats(g).TimePlayed;
-				g.Run(1f);
-				Assert.Equal(played, Stats(g).TimePlayed);
-				Assert.InRange(played - start, 2.95f, 3.05f);
+		using (GameFixture g = new GameFixture()) {
+			PlayPastTutorials(g);
+			float start = Stats(g).TimePlayed;
+			g.Run(3f);
+			Die(g);
+			Assert.True(g.RunUntil(() => g.Game.GameState == GameStates.Shutdown, 5f));
+			float played = Stats(g).TimePlayed;
+			g.Run(1f);
+			Assert.Equal(played, Stats(g).TimePlayed);
+			Assert.InRange(played - start, 2.95f, 3.05f);
+			using (GameFixture again = new GameFixture(g.DataPath)) {
+				Assert.True(again.Boot());
+				Assert.Equal(played, Stats(again).TimePlayed);
+				Assert.Equal(1, Stats(again).Deaths);
 			}
-			using (GameFixture g = new GameFixture(data)) {
-				Assert.True(g.Boot());
-				Assert.Equal(played, Stats(g).TimePlayed);
-				Assert.Equal(1, Stats(g).Deaths);
-			}
-		} finally {
-			Directory.Delete(data, true);
 		}
 	}
 }

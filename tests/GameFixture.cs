@@ -4,12 +4,16 @@
 //   new GameFixture(dataPath, seed)     // the same on a given data folder (e.g. a second start on the first one's save)
 //   g.Boot()                            // frames until BeginGame ran: GameState Load, the local player spawned with its data loaded (splash showing)
 //   g.Play()                            // Boot, the splash tapped (GameView.TapSplash), frames until GameState Play and a room is out
+//   g.Play(tutorialsDone: true)         // the same, the three tutorial flags set on Game and Data after Boot (the first room, built in Boot,
+//                                       // still has no breakables: RunTests starts twice for those)
 //   g.Run(seconds), g.RunUntil(done, maxSeconds)
-//   g.Manager (GameSceneManager), g.Game (BaseGameViewModel), g.Player (local PlayerViewModel), g.Data (PlayerData.Singleton)
-//   g.Find<T>() (a component, inactive objects too), g.Find("UI Root/GameHUD") (an active object by name or path)
+//   g.Manager (GameSceneManager), g.Game (BaseGameViewModel), as the host's Program.Manager/Program.Game,
+//   g.Player (local PlayerViewModel), g.PlayerView (its view, under the GameView), g.Data (PlayerData.Singleton)
+//   g.Find<T>() (a component, inactive objects too), g.Find("UI Root/GameHUD") (an active object by name or path), g.Text(path) (its UILabel's text)
 //   g.Tap(x, y) (a touch at a world point through UICamera.Tap, then a frame), g.Click("GameView", "TapSplash") (an NGUI handler, then a frame)
+//   g.Key(KeyCode.Escape) (the host's key command: pressed a frame, released a frame)
 //   g.Quit() (Application.Quit: OnApplicationQuit runs)
-//   g.DataPath; Dispose deletes the data folder it made.
+//   g.DataPath; Dispose deletes the data folder it made. GameFixture.NewDataPath(): a fresh temp data folder's path (not created).
 //   GameFixture.ResetStatics(seed): every static of the game and SDK assemblies (and of the stand-ins that outlive EngineLoop.Reset)
 //   back to its first value, GameCardSdk.Reset(seed), no pools.
 // Tests run one at a time ([Collection("Game")] and xunit.runner.json).
@@ -40,16 +44,19 @@ public class GameFixture : IDisposable
 	public GameFixture(string dataPath = null, int seed = 1)
 	{
 		ownsData = dataPath == null;
-		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "sellatix-tests", Guid.NewGuid().ToString("N"));
+		DataPath = dataPath ?? NewDataPath();
 		Directory.CreateDirectory(DataPath);
 		EngineLoop.Reset(DataPath, seed);
 		ResetStatics(seed);
 		Scene.Build();
 	}
 
-	public GameSceneManager Manager { get { return GameManager.ActiveSceneManager as GameSceneManager; } }
-	public BaseGameViewModel Game { get { return Manager == null || Manager.BaseGameController == null ? null : Manager.BaseGameController.BaseGame; } }
+	public static string NewDataPath() { return Path.Combine(Path.GetTempPath(), "sellatix-tests", Guid.NewGuid().ToString("N")); }
+
+	public GameSceneManager Manager { get { return Program.Manager; } }
+	public BaseGameViewModel Game { get { return Program.Game; } }
 	public PlayerViewModel Player { get { return Game == null ? null : Game.LocalPlayer; } }
+	public PlayerView PlayerView { get { return Find<GameView>().GetComponentInChildren<PlayerView>(); } }
 	public PlayerData Data { get { return PlayerData.Singleton; } }
 
 	public bool Boot(float maxSeconds = 30f)
@@ -57,9 +64,13 @@ public class GameFixture : IDisposable
 		return EngineLoop.RunUntil(() => Game != null && Game.GameState == GameStates.Load && Player != null && Player.DataLoaded, maxSeconds);
 	}
 
-	public bool Play(float maxSeconds = 30f)
+	public bool Play(bool tutorialsDone = false, float maxSeconds = 30f)
 	{
 		if (!Boot(maxSeconds)) return false;
+		if (tutorialsDone) {
+			Game.DidMeleeTutorial = Game.DidItemTutorial = Game.DidUpgradeTutorial = true;
+			Data.DidMeleeTutorial = Data.DidItemTutorial = Data.DidUpgradeTutorial = true;
+		}
 		Click("GameView", "TapSplash");
 		return EngineLoop.RunUntil(() => Game.GameState == GameStates.Play && SpawnManager.AllRooms.Length > 0, maxSeconds);
 	}
@@ -77,8 +88,10 @@ public class GameFixture : IDisposable
 	}
 
 	public GameObject Find(string nameOrPath) { return Program.Find(nameOrPath); }
+	public string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 	public void Tap(float x, float y) { UICamera.Tap(new Vector2(x, y)); EngineLoop.Frame(); }
 	public void Click(string obj, string method) { Program.Click(obj, method); EngineLoop.Frame(); }
+	public void Key(KeyCode k) { Program.Key(k); }
 	public void Quit() { Application.Quit(); }
 
 	public void Dispose()

@@ -29,14 +29,12 @@ public class InterfaceTests
 		return done();
 	}
 
-	static void Key(KeyCode k) { Input.SetKey(k, true); EngineLoop.Frame(); Input.SetKey(k, false); EngineLoop.Frame(); }
-	static string Text(GameFixture g, string name) { return g.Find(name).GetComponent<UILabel>().text; }
 	static ItemStackGUI Stack(string item) { return UnityEngine.Object.FindObjectsOfType<ItemStackGUI>().FirstOrDefault(s => s.ItemStack.TheItem.Name == item); }
 
 	// The player picks up what drops at their feet.
 	static ItemStackGUI Loot(GameFixture g, string item)
 	{
-		SpawnManager.SpawnItem(SingleResource<ResourceMap>.Singleton.ItemsByName[item], GameObject.Find("main-character(Clone)").transform.position);
+		SpawnManager.SpawnItem(SingleResource<ResourceMap>.Singleton.ItemsByName[item], g.PlayerView.transform.position);
 		Assert.True(g.RunUntil(() => Stack(item) != null, 3));
 		return Stack(item);
 	}
@@ -57,15 +55,15 @@ public class InterfaceTests
 	public void PauseQuitMuteAndLabels()
 	{
 		using (GameFixture g = Start()) {
-			Assert.Equal("Lv: 1", Text(g, "LevelLabel"));
-			Assert.Equal("Stage: 1", Text(g, "RoomsLabel"));
-			Assert.Equal("XP 0 / 100", Text(g, "XPLabel"));
+			Assert.Equal("Lv: 1", g.Text("LevelLabel"));
+			Assert.Equal("Stage: 1", g.Text("RoomsLabel"));
+			Assert.Equal("XP 0 / 100", g.Text("XPLabel"));
 			g.Click("GameHUD", "TogglePause");
 			Assert.Equal(GameStates.Pause, g.Game.GameState);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.NotNull(g.Find("PauseOverlay"));
 			Assert.True(InputManager.Singleton.ActionLock);
-			Key(KeyCode.Escape);
+			g.Key(KeyCode.Escape);
 			Assert.NotNull(g.Find("QuitDialog"));
 			g.Click("GameHUD", "CloseQuitDialog");
 			Assert.Null(g.Find("QuitDialog"));
@@ -95,7 +93,7 @@ public class InterfaceTests
 			g.Click("PlayerStatus", "SubmitName");
 			Assert.Null(g.Find("NameDialog"));
 			Assert.Equal("Ada", g.Player.Name);
-			Assert.Equal("Ada", Text(g, "NameLabel"));
+			Assert.Equal("Ada", g.Text("NameLabel"));
 			g.Quit();
 			using (GameFixture again = new GameFixture(g.DataPath)) {
 				Assert.True(again.Boot());
@@ -138,10 +136,10 @@ public class InterfaceTests
 			UISelectable sword = Stack("Swordfish").GetComponent<UISelectable>();
 			UICamera.Click(sword.gameObject);
 			Assert.True(sword.IsSelected);
-			Key(KeyCode.RightArrow);
+			g.Key(KeyCode.RightArrow);
 			Assert.True(potion.IsSelected);
 			Assert.False(sword.IsSelected);
-			Key(KeyCode.LeftArrow);
+			g.Key(KeyCode.LeftArrow);
 			Assert.True(sword.IsSelected);
 			Assert.False(potion.IsSelected);
 		}

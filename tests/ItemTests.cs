@@ -12,16 +12,13 @@ public class ItemTests
 	static GameFixture Start()
 	{
 		GameFixture g = new GameFixture();
-		Assert.True(g.Boot());
-		g.Game.DidMeleeTutorial = g.Game.DidItemTutorial = g.Game.DidUpgradeTutorial = true;
-		Assert.True(g.Play());
+		Assert.True(g.Play(tutorialsDone: true));
 		g.Run(2f);
 		return g;
 	}
 
 	static ItemViewBase Drop(string path, Vector3 pos) { return SpawnManager.SpawnItem(SingleResource<ResourceMap>.Singleton.Items[path], pos); }
 	static Vector3 Pos(GameFixture g) { return g.Player.XForm.position; }
-	static string Label(GameFixture g, string path) { return g.Find(path).GetComponent<UILabel>().text; }
 
 	[Fact]
 	public void KilledFoesDropLootThatThePlayerPicksUp()
@@ -39,7 +36,7 @@ public class ItemTests
 			foreach (ItemViewBase i in loot) { g.Tap(i.transform.position.x, i.transform.position.y); g.Run(1f); }
 			Assert.True(g.Game.Cash > 0);
 			Assert.Contains(g.Player.Inventory, s => s.TheItem.Name == "Boss Key");
-			Assert.StartsWith("+ ", Label(g, "PlayerInventory/PickupInfo"));
+			Assert.StartsWith("+ ", g.Text("PlayerInventory/PickupInfo"));
 		}
 	}
 
@@ -53,8 +50,8 @@ public class ItemTests
 			Assert.True(g.RunUntil(() => g.Game.Level == 2, 5f));
 			Assert.Equal(2, g.Player.Level);
 			Assert.Equal(400, g.Game.NextXP);
-			Assert.Equal("1 Point", Label(g, "PlayerStatus/UpgradePoints"));
-			Assert.EndsWith("2", Label(g, "GameHUD/LevelLabel"));
+			Assert.Equal("1 Point", g.Text("PlayerStatus/UpgradePoints"));
+			Assert.EndsWith("2", g.Text("GameHUD/LevelLabel"));
 		}
 	}
 
@@ -69,7 +66,7 @@ public class ItemTests
 			Assert.Equal(110, g.Player.Health);
 			Assert.Equal(hp + 10, g.Player.CurrentHealth);
 			Assert.Equal(armor, g.Player.Armor);
-			Assert.Equal("0 Points", Label(g, "PlayerStatus/UpgradePoints"));
+			Assert.Equal("0 Points", g.Text("PlayerStatus/UpgradePoints"));
 			g.Click("PlayerStatus", "UpgradeHealth");
 			Assert.Equal(110, g.Player.Health);
 		}
@@ -92,11 +89,11 @@ public class ItemTests
 			ItemStackGUI bomb = PickUp(g, "Pickup/bomb01", "Bomb");
 			Assert.Equal(0, bomb.ItemStack.FavoriteIndex);
 			Vector2 from = bomb.transform.position, to = g.Find("PlayerInventory/Slots/slot07").transform.position;
-			UICamera.Press(from); g.Run(0.2f); UICamera.Drag(to); g.Run(0.1f); UICamera.Release(to); g.Run(0.1f);
+			Program.Drag(from, to); g.Run(0.1f);
 			Assert.Equal(1, bomb.ItemStack.FavoriteIndex);
 			Assert.Equal("slot07", bomb.transform.parent.name);
 			Vector2 trash = PlayerInventory.Singleton.TrashSlot.position;
-			UICamera.Press(to); g.Run(0.2f); UICamera.Drag(trash); g.Run(0.1f); UICamera.Release(trash); g.Run(0.1f);
+			Program.Drag(to, trash); g.Run(0.1f);
 			Assert.True(g.Find("PlayerInventory/TrashDialog").activeSelf);
 			g.Click("PlayerInventory", "ConfirmDiscard");
 			Assert.DoesNotContain(g.Player.Inventory, s => s.TheItem.Name == "Bomb");
@@ -141,7 +138,7 @@ public class ItemTests
 			ItemStackGUI potion = PickUp(g, "Pickup/potion-health01", "Health Potion");
 			g.Click("PlayerHUD", "ToggleAutoPotion");
 			g.Player.CurrentHealth = 25;
-			g.Find<PlayerView>().ReceiveHit(10, Affinity.Physical, true);
+			g.PlayerView.ReceiveHit(10, Affinity.Physical, true);
 			Assert.NotNull(g.Player.GetBuff("Regen (Health Potion)"));
 			Assert.Equal(0, potion.ItemStack.Quantity);
 		}
@@ -194,7 +191,7 @@ public class ItemTests
 			TalismanGUI tile = g.Find<PlayerTalismans>().GetComponentsInChildren<TalismanGUI>(true).Single(t => t.Talisman.Name == "Slime Talisman");
 			Assert.Equal(Color.white, tile.IconSprite.color);
 			tile.Select();
-			Assert.Contains("Wards off the cold.", Label(g, "PlayerTalismans/Description"));
+			Assert.Contains("Wards off the cold.", g.Text("PlayerTalismans/Description"));
 		}
 	}
 

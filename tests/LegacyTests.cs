@@ -6,12 +6,19 @@ using UnityEngine.UI;
 using Xunit;
 
 // Jobs 39-41: the sample rewards panel, the legacy audio manager and the uBehaviours actions, each from the call its caller makes.
-public class LegacyTests
+public class LegacyTests : IDisposable
 {
+	readonly string dataPath = GameFixture.NewDataPath();
+
 	public LegacyTests()
 	{
-		EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "legacytest-" + Guid.NewGuid().ToString("N")), 0);
-		com.talvitec.gamecard.GameCardSdk.Reset(1);
+		EngineLoop.Reset(dataPath, 0);
+		GameFixture.ResetStatics(1);
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 
 	static Text Label(string name) { return new GameObject(name).AddComponent<Text>(); }

@@ -9,7 +9,8 @@ using Xunit;
 public class RunTests
 {
 	// A returning player: a first start whose save has the tutorials done, then the game started on that save, the
-	// player through the door of the first room.
+	// player through the door of the first room. (Two starts: BeginGame builds the first room, with its breakables only
+	// when the tutorials are done, before Boot returns, so flags set after Boot would leave it without crates.)
 	static void Veteran(Action<GameFixture> test)
 	{
 		using (GameFixture first = new GameFixture()) {
@@ -24,11 +25,9 @@ public class RunTests
 		}
 	}
 
-	static PlayerView PlayerView(GameFixture g) { return g.Find<GameView>().GetComponentInChildren<PlayerView>(); }
-
 	static void Die(GameFixture g)
 	{
-		PlayerView(g).ReceiveHit(1000, Affinity.Physical, false);
+		g.PlayerView.ReceiveHit(1000, Affinity.Physical, false);
 		Assert.True(g.RunUntil(() => g.Find("AdOfferRoot") != null, 5f));
 		g.Tap(-1f, -2f);	// the ad offer's escape button
 		Assert.True(g.RunUntil(() => !g.Find<GameHUD>().GetComponentInChildren<UISequence>(true).gameObject.activeSelf, 10f));
@@ -48,7 +47,7 @@ public class RunTests
 			Assert.Null(g.Find("GameHUD/SplashOverlay"));
 			Assert.True(g.Game.GameStarted);
 			Assert.Equal(0, g.Game.RoomsCleared);
-			Assert.Equal(-3f, PlayerView(g).transform.position.y, 2);
+			Assert.Equal(-3f, g.PlayerView.transform.position.y, 2);
 		}
 	}
 
@@ -65,7 +64,7 @@ public class RunTests
 			Assert.Equal(g.Player.Health, g.Player.CurrentHealth);
 			Assert.Equal(0, g.Game.RoomsCleared);
 			// the new run's death ends it again
-			PlayerView(g).ReceiveHit(1000, Affinity.Physical, false);
+			g.PlayerView.ReceiveHit(1000, Affinity.Physical, false);
 			g.Run(0.1f);
 			Assert.Equal(GameStates.Shutdown, g.Game.GameState);
 			Assert.Equal(2, g.Data.Deaths);
@@ -114,7 +113,7 @@ public class RunTests
 		Veteran(g => {
 			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0, 3f));
 			EnemyViewBase foe = SpawnManager.AllEnemies[0];
-			Vector3 player = PlayerView(g).transform.position;
+			Vector3 player = g.PlayerView.transform.position;
 			float start = (foe.transform.position - player).magnitude;
 			Assert.True(g.RunUntil(() => g.Player.CurrentHealth < g.Player.Health, 10f));
 			Assert.True((foe.transform.position - player).magnitude < start - 1f);
@@ -134,7 +133,7 @@ public class RunTests
 			g.Run(0.1f);
 			Assert.True(foe.Enemy.CurrentHealth < health);
 			Assert.Equal(States.Recovery, foe.Enemy.State);
-			Assert.True((PlayerView(g).transform.position - at).magnitude < 1.5f);
+			Assert.True((g.PlayerView.transform.position - at).magnitude < 1.5f);
 			Assert.Contains("sfx_enemy-hit", MasterAudio.PlayedSounds);
 			Assert.Contains(SpawnManager.AllVFX, v => v.name.StartsWith("click-on") && v.gameObject.activeSelf);
 		});
@@ -155,7 +154,7 @@ public class RunTests
 	public void LethalHitEndsTheRunAndShowsTheDeathOverlay()
 	{
 		Veteran(g => {
-			PlayerView pv = PlayerView(g);
+			PlayerView pv = g.PlayerView;
 			pv.ReceiveHit(20, Affinity.Physical, false);
 			Assert.InRange(g.Player.CurrentHealth, 80, 99);
 			Assert.Equal(States.Recovery, g.Player.State);

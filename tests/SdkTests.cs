@@ -8,18 +8,23 @@ using TalviTec.GameCardSdk.Rewards;
 using UnityEngine;
 using Xunit;
 
-public class SdkTests
+public class SdkTests : IDisposable
 {
 	private static GameCardSdk Sdk => GameCardSdk.Instance;
 
+	private readonly string dir = GameFixture.NewDataPath();
+
 	public SdkTests()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "sdktest-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("SELLATIX_DATA", dir);
-		// With the engine stand-in built in, the data folder is Application.persistentDataPath, set by its Reset.
-		typeof(AndroidJavaObject).Assembly.GetType("UnityEngine.EngineLoop")?.GetMethod("Reset")?.Invoke(null, new object[] { dir, 0 });
+		// The data folder is Application.persistentDataPath, set by the engine stand-in's Reset.
+		EngineLoop.Reset(dir, 0);
 		com.talvitec.gamecard.GameCardSdk.Reset(1);
 		Sdk.Initialize();
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
 	private static DailyRewardOffer Daily(int min, int max, int reward)
