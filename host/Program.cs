@@ -1,6 +1,6 @@
 // The game's start: builds the scene as the Unity player loads it, runs frames and reads commands, one a line, from
 // standard input or the file given as the first argument:
-//   tap X Y | drag X1 Y1 X2 Y2 | click OBJECT METHOD | key KEYCODE | wait SECONDS | collect [SECONDS AHEAD] | show | quit
+//   tap X Y | drag X1 Y1 X2 Y2 | click OBJECT METHOD | type [TEXT] | key KEYCODE | wait SECONDS | collect [SECONDS AHEAD] | show | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -35,6 +35,7 @@ public static class Program
 		case "tap": UICamera.Tap(new Vector2(F(w[1]), F(w[2]))); EngineLoop.Frame(); break;
 		case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4]))); EngineLoop.Frame(); break;
 		case "click": Click(w[1], w[2]); EngineLoop.Frame(); break;
+		case "type": TypeText(string.Join(" ", w, 1, w.Length - 1)); EngineLoop.Frame(); break;
 		case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
 		case "wait": EngineLoop.Run(F(w[1])); break;
 		case "collect": Console.WriteLine("Collected " + GameCardSdk.CollectDueCards(w.Length > 1 ? F(w[1]) : 0) + " GameCard(s)"); EngineLoop.Frame(); break;
@@ -48,6 +49,14 @@ public static class Program
 	public static void Drag(Vector2 a, Vector2 b)
 	{
 		UICamera.Press(a); EngineLoop.Run(0.2f); UICamera.Drag(b); EngineLoop.Run(0.1f); UICamera.Release(b);
+	}
+
+	// The device keyboard: the text (words joined by one space) becomes the value of the open input field.
+	public static void TypeText(string text)
+	{
+		UIInput input = UnityEngine.Object.FindObjectOfType<UIInput>();
+		if (input == null) throw new InvalidOperationException("no open input field");
+		input.value = text;
 	}
 
 	// A key pressed for a frame and released for a frame.

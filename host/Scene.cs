@@ -54,7 +54,7 @@ public static class Scene
 		GameStoreView store = storeGo.AddComponent<GameStoreView>();
 		Bind(store, "GameState", "Cash", "Gems");
 		GameObject purchase = Node("PurchaseDialog", storeGo, active: false);
-		Set(store, "_Scroll", Add<UIScrollView>(storeGo, "Scroll"), "_Table", Add<UITable>(storeGo, "Scroll/Table"),
+		Set(store, "_Scroll", Add<UIScrollView>(storeGo, "Scroll"), "_Table", Table(storeGo, "Scroll/Table", 1),
 			"_DescriptionLabel", Label(storeGo, "Description"), "_InfoMessage", Label(storeGo, "InfoMessage"),
 			"_PurchaseLabel", Label(purchase, "PurchaseLabel"), "_PurchaseAmount", Label(purchase, "PurchaseAmount"),
 			"_CoinButton", new UIWidget[0], "_GemButton", new UIWidget[0], "_PurchaseDialog", purchase,
@@ -115,7 +115,8 @@ public static class Scene
 		GameObject talGo = Node("PlayerTalismans", menuGo);
 		PlayerTalismans tal = Player<PlayerTalismans>(talGo, "Talismans");
 		Set(tal, "_TalismansList", new System.Collections.Generic.List<TalismanViewBase>(), "_TalismanScroll", Add<UIScrollView>(talGo, "Scroll"),
-			"_TalismanTable", Add<UITable>(talGo, "Scroll/Table"), "_TalismanDesc", Label(talGo, "Description"));
+			"_TalismanTable", Table(talGo, "Scroll/Table", 4), "_TalismanDesc", Label(talGo, "Description"));
+		Node("Scroll", talGo).transform.localPosition = new Vector3(3.5f, 2f, 0f);
 
 		GameObject rewGo = Node("PlayerRewardView", ui, active: false);
 		PlayerRewardView rew = Player<PlayerRewardView>(rewGo);
@@ -173,6 +174,16 @@ public static class Scene
 	static UILabel Label(GameObject parent, string path) { return Add<UILabel>(parent, path); }
 	static UISequence Seq(GameObject parent, string path) { return Node(path, parent, active: false).AddComponent<UISequence>(); }
 	static Tutorial Tut(string kind) { return Resources.Load<GameObject>("Tutorials/Tutorial" + kind).GetComponent<Tutorial>(); }
+
+	// A table of widgets sized in pixels, at 100 pixels to a world unit, with 10 pixels between cells.
+	static UITable Table(GameObject parent, string path, int columns)
+	{
+		UITable table = Add<UITable>(parent, path);
+		table.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+		table.columns = columns;
+		table.padding = new Vector2(5f, 5f);
+		return table;
+	}
 
 	// A tappable widget: the component with a collider at (x, y) relative to its parent.
 	static T Button<T>(GameObject parent, string path, float x, float y) where T : Component

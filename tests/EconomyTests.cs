@@ -41,7 +41,7 @@ public class EconomyTests
 			Assert.Equal(Color.red, Child<UILabel>(potion, "coins").color);
 			g.Game.Cash = 100;
 			Assert.Equal(Color.white, Child<UILabel>(potion, "coins").color);
-			potion.Select();
+			g.Tap(potion);
 			g.Click("GameStoreView", "QueueCoinPurchase");
 			g.Click("GameStoreView", "ConfirmPurchase");
 			Assert.Equal(50, g.Game.Cash);
@@ -57,7 +57,7 @@ public class EconomyTests
 		using (GameFixture g = new GameFixture()) {
 			Assert.True(g.Play());
 			g.Game.Cash = 500;
-			Entry(g, "Swordfish").Select();
+			g.Tap(Entry(g, "Swordfish"));
 			g.Click("GameStoreView", "QueueCoinPurchase");
 			Assert.False(Child<Transform>(g.Find<GameStoreView>(), "PurchaseDialog").gameObject.activeSelf);
 			Assert.Equal("You already own this.", Child<UILabel>(g.Find<GameStoreView>(), "InfoMessage").text);

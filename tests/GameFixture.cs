@@ -10,7 +10,7 @@
 //   g.Manager (GameSceneManager), g.Game (BaseGameViewModel), as the host's Program.Manager/Program.Game,
 //   g.Player (local PlayerViewModel), g.PlayerView (its view, under the GameView), g.Data (PlayerData.Singleton)
 //   g.Find<T>() (a component, inactive objects too), g.Find("UI Root/GameHUD") (an active object by name or path), g.Text(path) (its UILabel's text)
-//   g.Tap(x, y) (a touch at a world point through UICamera.Tap, then a frame), g.Click("GameView", "TapSplash") (an NGUI handler, then a frame)
+//   g.Tap(x, y) (a touch at a world point through UICamera.Tap, then a frame), g.Tap(component) (a touch where it is), g.Click("GameView", "TapSplash") (an NGUI handler, then a frame)
 //   g.Key(KeyCode.Escape) (the host's key command: pressed a frame, released a frame)
 //   g.Quit() (Application.Quit: OnApplicationQuit runs)
 //   g.DataPath; Dispose deletes the data folder it made. GameFixture.NewDataPath(): a fresh temp data folder's path (not created).
@@ -90,6 +90,7 @@ public class GameFixture : IDisposable
 	public GameObject Find(string nameOrPath) { return Program.Find(nameOrPath); }
 	public string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 	public void Tap(float x, float y) { UICamera.Tap(new Vector2(x, y)); EngineLoop.Frame(); }
+	public void Tap(Component c) { Tap(c.transform.position.x, c.transform.position.y); }
 	public void Click(string obj, string method) { Program.Click(obj, method); EngineLoop.Frame(); }
 	public void Key(KeyCode k) { Program.Key(k); }
 	public void Quit() { Application.Quit(); }

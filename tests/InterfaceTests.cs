@@ -89,7 +89,7 @@ public class InterfaceTests
 			g.Click("PlayerStatus", "OpenName");
 			Assert.NotNull(g.Find("NameDialog"));
 			Assert.Equal("Player", g.Find<UIInput>().value);
-			g.Find<UIInput>().value = "Ada";
+			Program.TypeText("Ada");
 			g.Click("PlayerStatus", "SubmitName");
 			Assert.Null(g.Find("NameDialog"));
 			Assert.Equal("Ada", g.Player.Name);
@@ -98,6 +98,16 @@ public class InterfaceTests
 			using (GameFixture again = new GameFixture(g.DataPath)) {
 				Assert.True(again.Boot());
 				Assert.Equal("Ada", again.Player.Name);
+				// An empty name is taken from the preview as it is; the next load's NullCheck gives "Player".
+				again.Click("PlayerStatus", "OpenName");
+				Program.TypeText("");
+				again.Click("PlayerStatus", "SubmitName");
+				Assert.Equal("", again.Player.Name);
+				again.Quit();
+			}
+			using (GameFixture third = new GameFixture(g.DataPath)) {
+				Assert.True(third.Boot());
+				Assert.Equal("Player", third.Player.Name);
 			}
 		}
 	}

@@ -72,8 +72,6 @@ public class ItemTests
 		}
 	}
 	static ItemStackGUI Stack(string name) { return (ItemStackGUI)PlayerInventory.Singleton.FindStack(name); }
-	static void Tap(GameFixture g, Component c) { g.Tap(c.transform.position.x, c.transform.position.y); }
-
 	// Picks an item up where the player stands, as when walking over it.
 	static ItemStackGUI PickUp(GameFixture g, string path, string name)
 	{
@@ -107,7 +105,7 @@ public class ItemTests
 		using (GameFixture g = Start()) {
 			ItemStackGUI potion = PickUp(g, "Pickup/potion-health01", "Health Potion");
 			g.Player.CurrentHealth = 40;
-			Tap(g, potion);
+			g.Tap(potion);
 			Assert.Same(potion, InputManager.Singleton.SelectedItem);
 			g.Tap(0f, 0f);
 			Assert.NotNull(g.Player.GetBuff("Regen (Health Potion)"));
@@ -123,7 +121,7 @@ public class ItemTests
 		using (GameFixture g = Start()) {
 			ItemStackGUI potion = PickUp(g, "Pickup/potion-strength01", "Strength Potion");
 			int armor = g.Player.Armor;
-			Tap(g, potion);
+			g.Tap(potion);
 			g.Tap(0f, 0f);
 			Assert.Equal(40, g.Player.Strength);
 			Assert.Equal(armor, g.Player.Armor);
@@ -151,8 +149,8 @@ public class ItemTests
 			ItemStackGUI bomb = PickUp(g, "Pickup/bomb01", "Bomb");
 			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0, 10f));
 			EnemyViewBase foe = SpawnManager.AllEnemies[0];
-			Tap(g, bomb);
-			Tap(g, foe);
+			g.Tap(bomb);
+			g.Tap(foe);
 			Assert.Contains(SpawnManager.AllMisc, m => m.GetComponent<AreaDamage>() != null);
 			g.Run(0.1f);
 			Assert.True(foe.Enemy.CurrentHealth < foe.Enemy.Health);
@@ -166,7 +164,7 @@ public class ItemTests
 		using (GameFixture g = Start()) {
 			ItemStackGUI blade = PickUp(g, "Pickup/sword-flame01", "Flame Blade");
 			Assert.Equal("Swordfish", g.Player.Weapon.Name);
-			Tap(g, blade);
+			g.Tap(blade);
 			Assert.Equal("Flame Blade", g.Player.Weapon.Name);
 			Assert.True(blade.ItemStack.IsSelected);
 			Assert.False(Stack("Swordfish").ItemStack.IsSelected);
@@ -185,12 +183,12 @@ public class ItemTests
 			g.Click("PlayerHUD", "ToggleAutoAttack");
 			TalismanView drop = SpawnManager.AllItems.OfType<TalismanView>().First();
 			g.Run(1f);
-			Tap(g, drop);
+			g.Tap(drop);
 			Assert.True(g.RunUntil(() => g.Player.HasTalisman("Slime Talisman"), 2f));
 			Assert.Equal(new[] { "Slime Talisman" }, g.Data.Talismans);
 			TalismanGUI tile = g.Find<PlayerTalismans>().GetComponentsInChildren<TalismanGUI>(true).Single(t => t.Talisman.Name == "Slime Talisman");
 			Assert.Equal(Color.white, tile.IconSprite.color);
-			tile.Select();
+			g.Tap(tile);
 			Assert.Contains("Wards off the cold.", g.Text("PlayerTalismans/Description"));
 		}
 	}
@@ -200,7 +198,7 @@ public class ItemTests
 	{
 		using (GameFixture g = Start()) {
 			ItemStackGUI key = PickUp(g, "Pickup/key-boss01", "Boss Key");
-			Tap(g, key);
+			g.Tap(key);
 			g.Tap(0f, 0f);
 			Assert.True(g.Game.BossStage);
 			g.Click("PlayerHUD", "ToggleAutoAttack");
