@@ -178,18 +178,27 @@ public class ItemTests
 	{
 		using (GameFixture g = Start()) {
 			foreach (EnemyViewBase e in SingleResource<ResourceMap>.Singleton.Enemies.Values) g.Player.EnemiesDefeatedByName[e._Name] = 9;
+			g.Player.EnemiesDefeatedByName["Stone Golem"] = 1;
+			g.Player.EnemiesDefeatedByName["Warp Wizard"] = 0;
 			g.Click("PlayerHUD", "ToggleAutoAttack");
 			Assert.True(g.RunUntil(() => SpawnManager.AllItems.Any(i => i is TalismanView), 30f));
 			g.Click("PlayerHUD", "ToggleAutoAttack");
 			TalismanView drop = SpawnManager.AllItems.OfType<TalismanView>().First();
+			string name = drop._Name, enemy = SingleResource<ResourceMap>.Singleton.Enemies.Values.OfType<EnemyView>().Single(e => e._TalismanDrop._Name == name)._Name;
 			g.Run(1f);
 			g.Tap(drop);
-			Assert.True(g.RunUntil(() => g.Player.HasTalisman("Slime Talisman"), 2f));
-			Assert.Equal(new[] { "Slime Talisman" }, g.Data.Talismans);
-			TalismanGUI tile = g.Find<PlayerTalismans>().GetComponentsInChildren<TalismanGUI>(true).Single(t => t.Talisman.Name == "Slime Talisman");
+			Assert.True(g.RunUntil(() => g.Player.HasTalisman(name), 2f));
+			Assert.Equal(new[] { name }, g.Data.Talismans);
+			TalismanGUI[] tiles = g.Find<PlayerTalismans>().GetComponentsInChildren<TalismanGUI>(true);
+			TalismanGUI tile = tiles.Single(t => t.Talisman.Name == name);
 			Assert.Equal(Color.white, tile.IconSprite.color);
 			g.Tap(tile);
-			Assert.Contains("Wards off the cold.", g.Text("PlayerTalismans/Description"));
+			Assert.StartsWith(enemy + " Talisman | " + drop._Description, g.Text("PlayerTalismans/Description").Replace("\n", " | "));
+			// Each tile names its own enemy and counts that enemy's kills.
+			g.Tap(tiles.Single(t => t.Talisman.Name == "Boss Talisman"));
+			Assert.StartsWith("Stone Golem Talisman | Grants might.", g.Text("PlayerTalismans/Description").Replace("\n", " | "));
+			g.Tap(tiles.Single(t => t.Talisman.Name == "Warp Wizard Talisman"));
+			Assert.StartsWith("Warp Wizard Talisman | Defeat 1 more", g.Text("PlayerTalismans/Description").Replace("\n", " | "));
 		}
 	}
 
