@@ -38,7 +38,7 @@ public static class Scene
 		GameObject hudGo = Node("GameHUD", ui, active: false);
 		GameHUD hud = hudGo.AddComponent<GameHUD>();
 		Bind(hud, "GameState", "Level", "TotalXP", "NextXP", "Cash", "Gems", "EnemiesLeft", "RoomsCleared", "AudioMute");
-		Set(hud, "_SplashOverlay", Node("SplashOverlay", hudGo), "_SplashText", Node("SplashText", hudGo), "_SplashMask", Node("SplashMask", hudGo),
+		Set(hud, "_SplashOverlay", Node("SplashOverlay", hudGo), "_SplashText", Localized(hudGo, "SplashText", "splash_tap"), "_SplashMask", Node("SplashMask", hudGo),
 			"_QuitDialog", Node("QuitDialog", hudGo, active: false), "_PauseOverlay", Node("PauseOverlay", hudGo, active: false),
 			"_SplashShimmer", Add<UITweener>(hudGo, "SplashShimmer"), "_SplashFade", Add<UITweener>(hudGo, "SplashFade"),
 			"_SplashWipe", Add<UITweener>(hudGo, "SplashWipe"), "_MuteButton", Button<UIToggle>(hudGo, "MuteButton", 6f, 3.2f),
@@ -47,6 +47,8 @@ public static class Scene
 			"_EnemiesLabel", Label(hudGo, "EnemiesLabel"), "_LevelUpBadge", Label(hudGo, "LevelUpBadge"),
 			"_XPBar", Add<UIProgressBar>(hudGo, "XPBar"), "_EnemiesBar", Add<UIProgressBar>(hudGo, "EnemiesBar"),
 			"_LevelUpMessage", Node("LevelUpMessage", hudGo, active: false));
+		Localized(hudGo, "QuitDialog/Text", "quit_prompt");
+		Localized(hudGo, "PauseOverlay/Text", "pause_title");
 		Node("MuteButton", hudGo).GetComponent<UIToggle>().onChange.Add(new EventDelegate(hud, "ToggleMute"));
 
 		GameObject storeGo = Node("GameStoreView", ui, active: false);
@@ -172,6 +174,14 @@ public static class Scene
 
 	static T Add<T>(GameObject parent, string path) where T : Component { return Node(path, parent).AddComponent<T>(); }
 	static UILabel Label(GameObject parent, string path) { return Add<UILabel>(parent, path); }
+	// A fixed text of the scene: its LocalizedLabel shows the string of the id.
+	static GameObject Localized(GameObject parent, string path, string id)
+	{
+		UILabel label = Label(parent, path);
+		Set(label.gameObject.AddComponent<LocalizedLabel>(), "_ID", id);
+		return label.gameObject;
+	}
+
 	static UISequence Seq(GameObject parent, string path) { return Node(path, parent, active: false).AddComponent<UISequence>(); }
 	static Tutorial Tut(string kind) { return Resources.Load<GameObject>("Tutorials/Tutorial" + kind).GetComponent<Tutorial>(); }
 

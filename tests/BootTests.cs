@@ -55,6 +55,7 @@ public class BootTests
 			string fmt = HBLocalization.GetLocalText("upg_points");
 			Assert.NotEqual("upg_points", fmt);
 			Assert.Equal(string.Format(fmt, 0), g.Text("PlayerStatus/UpgradePoints"));
+			Assert.Equal("Tap to start", g.Text("SplashText"));
 		}
 	}
 
