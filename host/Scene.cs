@@ -18,6 +18,10 @@ public static class Scene
 		// The project's 2D layer collision matrix: the player's attacks pass the player, the enemies' hazards the enemies.
 		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Attack"), LayerMask.NameToLayer("Player"));
 		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Hazard"), LayerMask.NameToLayer("Enemy"));
+		// Master Audio's playlist controller in the scene, its songs blank placeholder clips.
+		MasterAudio.OnlyPlaylistController = new PlaylistController();
+		foreach (string song in new[] { "theme-dungeon01", "theme-ice01", "theme-boss01" })
+			MasterAudio.OnlyPlaylistController.Songs.Add(Resources.Load<AudioClip>("Music/" + song));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>().orthographicSize = 3.5f;
 		cam.AddComponent<UICamera>();

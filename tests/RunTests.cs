@@ -75,13 +75,18 @@ public class RunTests
 	public void ClearingTheWaveLeadsThroughTheDoorToTheNextRoom()
 	{
 		Veteran(g => {
+			// The next room begins a new theme (every third), with a new playlist clip.
+			g.Game.RoomsCleared = 2;
+			AudioClip song = MasterAudio.OnlyPlaylistController.CurrentPlaylistClip;
+			Assert.NotNull(song);
 			g.Click("PlayerHUD", "ToggleAutoAttack");
 			Assert.True(g.RunUntil(() => g.Game.EnemiesLeft == 0, 40f));
 			Assert.True(g.RunUntil(() => g.Find("GameView/DoorIndicator") != null, 1f));
 			Assert.Contains("sfx_door-open", MasterAudio.PlayedSounds);
 			g.Click("GameView", "TapDoor");
-			Assert.True(g.RunUntil(() => g.Game.RoomsCleared == 1, 3f));
-			Assert.Equal(1, g.Data.LastStage);
+			Assert.True(g.RunUntil(() => g.Game.RoomsCleared == 3, 3f));
+			Assert.Equal(3, g.Data.LastStage);
+			Assert.NotEqual(song, MasterAudio.OnlyPlaylistController.CurrentPlaylistClip);
 			Assert.True(g.RunUntil(() => !g.Find<GameView>().InTransit, 10f));
 			Assert.Equal(GameStates.Play, g.Game.GameState);
 			Assert.Single(SpawnManager.AllRooms, r => r.gameObject.activeInHierarchy);

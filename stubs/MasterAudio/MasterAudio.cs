@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class PlaylistController
 {
-	public List<AudioClip> Songs = new List<AudioClip>();   // the playlist, set by the scene (host) or a test
+	public List<AudioClip> Songs = new List<AudioClip>();   // the playlist, filled by the scene (host)
 	public AudioClip CurrentPlaylistClip;
 	public float PlaylistVolume = 1f;
 }
@@ -39,9 +39,11 @@ public static class MasterAudio
 		OnlyPlaylistController.PlaylistVolume = targetVolume;
 	}
 
+	// A random clip of the playlist other than the one playing, when there is another.
 	public static void TriggerRandomPlaylistClip()
 	{
-		var songs = OnlyPlaylistController.Songs;
+		var songs = OnlyPlaylistController.Songs.FindAll(s => s != OnlyPlaylistController.CurrentPlaylistClip);
+		if (songs.Count == 0) songs = OnlyPlaylistController.Songs;
 		if (songs.Count > 0) OnlyPlaylistController.CurrentPlaylistClip = songs[Random.Range(0, songs.Count)];
 	}
 }
