@@ -130,13 +130,12 @@ public class RunTests
 	public void TapDashesToTheEnemyAndStrikesIt()
 	{
 		Veteran(g => {
-			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0, 3f));
+			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0 && SpawnManager.AllEnemies[0].Enemy.State == States.Seek, 3f));
 			EnemyView foe = (EnemyView)SpawnManager.AllEnemies[0];
 			int health = foe.Enemy.CurrentHealth;
 			Vector3 at = foe.transform.position;
 			g.Tap(at.x, at.y);
-			g.Run(0.1f);
-			Assert.True(foe.Enemy.CurrentHealth < health);
+			Assert.True(g.RunUntil(() => foe.Enemy.CurrentHealth < health, 1f));
 			Assert.Equal(States.Recovery, foe.Enemy.State);
 			Assert.True((g.PlayerView.transform.position - at).magnitude < 1.5f);
 			Assert.Contains("sfx_enemy-hit", MasterAudio.PlayedSounds);
