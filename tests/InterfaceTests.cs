@@ -170,5 +170,12 @@ public class InterfaceTests
 			Assert.True(g.RunUntil(() => SpawnManager.AllMisc.Any(t => t.name.StartsWith("fire-burst01") && t.gameObject.activeSelf
 				&& (t.position - new Vector3(3f, -1f, 0f)).magnitude < 1f), 3));
 		}
+		// Past the tutorials (where the player cannot be hurt): an enemy's attack plays its sound through its TriggerOnAttack,
+		// its hit on the player the player's through TriggerOnHit.
+		using (GameFixture g = new GameFixture()) {
+			Assert.True(g.Play(tutorialsDone: true));
+			Assert.True(g.RunUntil(() => MasterAudio.PlayedSounds.Contains("sfx_player-hurt"), 15));
+			Assert.Contains(MasterAudio.PlayedSounds, s => s.EndsWith("-attack"));
+		}
 	}
 }

@@ -153,6 +153,9 @@ public class EnemyView : EnemyViewBase, IMortal, IAttacker, IDefender {
 			break;
 		case States.Attack:
 			AnimAttack(true);
+			if(null != this._EventAttack) {
+				this._EventAttack.Invoke(this, EventArgs.Empty);
+			}
 			break;
 		default:
 			Interrupt();
