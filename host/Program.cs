@@ -95,10 +95,15 @@ public static class Program
 		throw new ArgumentException("no handler " + method + " on " + obj);
 	}
 
+	static int soundsShown;
+
 	public static void Show()
 	{
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (l.enabled && !string.IsNullOrEmpty(l.text)) Console.WriteLine("label " + l.name + ": " + l.text.Replace("\n", " | "));
+		AudioClip song = MasterAudio.OnlyPlaylistController.CurrentPlaylistClip;
+		Console.WriteLine("music: " + (song == null ? "-" : song.name) + "; sounds since the last show: " + string.Join(", ", MasterAudio.PlayedSounds.Skip(soundsShown)));
+		soundsShown = MasterAudio.PlayedSounds.Count;
 		BaseGameViewModel g = Game;
 		if (g == null) { Console.WriteLine("game: not set up"); return; }
 		Console.WriteLine(string.Format("game: state {0}, level {1}, XP {2}, cash {3}, gems {4}, stage {5}", g.GameState, g.Level, g.TotalXP, g.Cash, g.Gems, g.RoomsCleared));
