@@ -99,22 +99,36 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void RewardPopupClaimGivesTheCoinsAndCountsThemAcquired()
+	public void RewardPopupClaimGivesWhatItShows()
 	{
-		using (GameFixture g = new GameFixture()) {
-			PlayPastTutorials(g);
-			PlayerRewardView.CoinsToGive = 500;
-			PlayerRewardView.DisplayCoinReward = true;
-			PlayerRewardView view = g.Find<PlayerRewardView>();
-			Assert.True(g.RunUntil(() => view.RewardWindow.activeSelf, 5f));
-			Assert.Equal("x500", view.RewardCountLabel.text);
-			g.Click("PlayerRewardView", "OnClaimClicked");
-			Assert.Equal(500, g.Game.Cash);
-			Assert.Equal(500, g.Data.Cash);
-			Assert.Equal(500, Stats(g).GoldAcquired);
-			Assert.Equal(0, Stats(g).GoldSpent);
-			g.Run(2.5f);
-			Assert.False(view.RewardWindow.activeSelf);
+		using (GameFixture first = new GameFixture()) {
+			PlayPastTutorials(first);
+			PlayFabManager.SetHasReward(true);
+			using (GameFixture g = new GameFixture(first.DataPath)) {
+				// The item path: the shown potion or castable, as many as shown, and no coins.
+				PlayPastTutorials(g);
+				PlayerRewardView view = g.Find<PlayerRewardView>();
+				Assert.True(g.RunUntil(() => view.RewardWindow.activeSelf, 5f));
+				int count = int.Parse(view.RewardCountLabel.text.Substring(1)), cash = g.Game.Cash;
+				g.Click("PlayerRewardView", "OnClaimClicked");
+				ItemStackViewModel given = g.Player.Inventory.Single(s => s.TheItem.Name != "Swordfish");
+				Assert.Equal(view.RewardIcon.spriteName, given.TheItem.UISpriteName);
+				Assert.Equal(count, given.Quantity);
+				Assert.Equal(cash, g.Game.Cash);
+				g.Run(2.5f);
+				Assert.False(view.RewardWindow.activeSelf);
+				// The GameCards coin path, later in the same run: the coins, counted acquired, and no item.
+				PlayerRewardView.CoinsToGive = 500;
+				PlayerRewardView.DisplayCoinReward = true;
+				Assert.True(g.RunUntil(() => view.RewardWindow.activeSelf, 5f));
+				Assert.Equal("x500", view.RewardCountLabel.text);
+				g.Click("PlayerRewardView", "OnClaimClicked");
+				Assert.Equal(cash + 500, g.Game.Cash);
+				Assert.Equal(cash + 500, g.Data.Cash);
+				Assert.Equal(500, Stats(g).GoldAcquired);
+				Assert.Equal(0, Stats(g).GoldSpent);
+				Assert.Equal(count, given.Quantity);
+			}
 		}
 	}
 

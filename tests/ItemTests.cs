@@ -170,6 +170,10 @@ public class ItemTests
 			Assert.False(Stack("Swordfish").ItemStack.IsSelected);
 			Assert.True(g.Find<Striker>().DamageTypes[Affinity.Fire] > 0);
 			Assert.NotNull(g.Player.GetBuff("Fire Resist (Flame Blade)"));
+			// Switching back takes off the replaced weapon's buff.
+			g.Tap(Stack("Swordfish"));
+			Assert.Equal("Swordfish", g.Player.Weapon.Name);
+			Assert.Null(g.Player.GetBuff("Fire Resist (Flame Blade)"));
 		}
 	}
 

@@ -48,13 +48,14 @@ public class PlayerController : PlayerControllerBase
 
   protected void OnWeapon(PlayerViewModel player, WeaponViewModel weapon)
   {
-    // Dismisses every player buff whose name matches a buff listed on player.Weapon.
-    if (player.Weapon != null)
+    // Dismisses every player buff whose name matches a buff listed on the weapon being replaced.
+    var oldWeapon = player._WeaponProperty.LastValue;
+    if (oldWeapon != null)
     {
-      var count = player.Weapon.Buffs.Count;
+      var count = oldWeapon.Buffs.Count;
       var names = new string[count];
       var index = 0;
-      foreach (var buff in player.Weapon.Buffs)
+      foreach (var buff in oldWeapon.Buffs)
       {
         names[index] = buff.Name;
         ++index;

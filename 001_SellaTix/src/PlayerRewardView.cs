@@ -18,7 +18,7 @@ public class PlayerRewardView : PlayerViewBase
     public static bool DisplayReward;
     public static bool DisplayCoinReward;
     /// <summary>
-    /// Cash added and GoldAcquired increased on claim, even when the item reward path opened the
+    /// Cash added and GoldAcquired increased on claim when the GameCards coin reward opened the
     /// window.
     /// </summary>
     public static int CoinsToGive;
@@ -113,13 +113,23 @@ public class PlayerRewardView : PlayerViewBase
     void RewardPlayer()
     {
         GameSceneManager scene = GameManager.ActiveSceneManager as GameSceneManager;
-		BaseGame.Cash += CoinsToGive;
-		scene.AchievementsController.Achievements.GoldAcquired += CoinsToGive;
+        if (mItemToGive != null)
+        {
+            // Hands over the shown count of the shown item, one pickup each, as a store purchase does.
+            for (int i = 0; i < mItemCountToGive; i++)
+                SpawnManager.SpawnItem(mItemToGive, Vector3.one * -100f).ExecutePickUp(BaseGame.LocalPlayer);
+        }
+        else
+        {
+            BaseGame.Cash += CoinsToGive;
+            scene.AchievementsController.Achievements.GoldAcquired += CoinsToGive;
+        }
         ExecuteCommand(BaseGame.SaveData);
     }
 
     private void ConfigureGameCardsRewardDisplay(int count)
     {
+        mItemToGive = null;
         mItemCountToGive = count;
 
         RewardCountLabel.text = string.Format("x{0}", mItemCountToGive);
