@@ -69,9 +69,9 @@ public class AreaDamage : Effect
         {
             creature.ReceiveHit(InstantDamage, DamageType, !Melee);
         }
-        // Players take the hit through ReceiveHit; every other entity, including creatures, also
-        // gets ExecuteTakeDamage here.
-        if (null != player)
+        // Creatures and players take the hit through ReceiveHit; every other entity gets
+        // ExecuteTakeDamage here.
+        else if (null != player)
         {
             player.ReceiveHit(InstantDamage, DamageType, !Melee);
         }

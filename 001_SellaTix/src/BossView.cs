@@ -101,7 +101,7 @@ public class BossView : EnemyView
 		if (null == _Self || null == _Foe || null != _CooldownLoop || null != _SpecialLoop)
 			return;
 
-		// A ranged attack can start only while a melee swing is already running.
+		// A foe in melee range gets a melee swing; a foe beyond it gets the ranged attack.
 		if (null == _MeleeLoop) {
 			Vector3 toFoe = _Foe.position + _FoeCenter - (_Self.position + _SelfCenter);
 			if (toFoe.sqrMagnitude < _HitRange * _HitRange) {
@@ -109,9 +109,9 @@ public class BossView : EnemyView
 				if (null != _SpriteNode)
 					_LungeLoop = LungeStep(_AttackDuration, toFoe.normalized * SingleResource<GameGlobals>.Singleton.EnemyLungeDistance);
 			}
-		}
-		else if (null != _RangedAttack && null == _RangedLoop) {
-			_RangedLoop = RangedStep(_AttackDuration);
+			else if (null != _RangedAttack && null == _RangedLoop) {
+				_RangedLoop = RangedStep(_AttackDuration);
+			}
 		}
 		
 		base.ExecuteAttack();

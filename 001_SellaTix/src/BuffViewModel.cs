@@ -110,6 +110,11 @@ public class BuffViewModel : ViewModel
 
 	public virtual void Dismiss()
     {
+        // A buff that has run its course has had its End already.
+        if (!IsActive)
+        {
+            return;
+        }
         // Stopping the coroutine first means End runs only here and not again at expiry.
         GameManager.ActiveSceneManager.StopCoroutine(_DurationLoop);
         _DurationLoop = null;
@@ -123,7 +128,7 @@ public class BuffViewModel : ViewModel
 
 	protected virtual void Begin()
     {
-        if (null != VFX)
+        if (null != VFX && null != Target)
         {
             // Parented to the target so the effect follows it.
             _ActiveVFX = VFXSpawner.Spawn(VFX, Target.XForm.position);
@@ -177,6 +182,8 @@ public class BuffViewModel : ViewModel
             yield return null;
         }
 
+        // Cleared before End, so IsActive is false once the buff has run its course.
+        _DurationLoop = null;
         End();
     }
 }

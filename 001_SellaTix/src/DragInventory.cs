@@ -60,8 +60,9 @@ public class DragInventory : UIDragDropItem
     protected override void OnDragDropRelease(GameObject surface)
     {
         base.OnDragDropRelease (surface);
-        // Without a stack or an inventory, the item simply snaps back to its original parent.
-        if(null == _Stack || null == PlayerInventory.Singleton)
+        // Without a stack, an inventory or a surface under the touch, the item simply snaps back to
+        // its original parent.
+        if(null == _Stack || null == PlayerInventory.Singleton || null == surface)
         {
             mTrans.parent = mParent;
             mTrans.localPosition = Vector3.zero;

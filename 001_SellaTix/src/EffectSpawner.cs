@@ -36,8 +36,9 @@ public class EffectSpawner : MonoBehaviour, ITrigger
 
         if (Randomize)
         {
-			// Random pick may return a null slot, since only the loop below skips nulls.
-			SpawnEffect(HBUtils.RandomElement(Effects));
+			// An empty array or an unassigned slot picked at random spawns nothing.
+			Transform particle = Effects.Length > 0 ? HBUtils.RandomElement(Effects) : null;
+			if (null != particle) SpawnEffect(particle);
         }
         else
         {

@@ -317,7 +317,7 @@ public class EnemyView : EnemyViewBase, IMortal, IAttacker, IDefender {
 		// Hit range is own radius plus lunge plus foe radius, e.g. 0.5 + 0.4 + 0.3 = 1.2.
 		this._HitRange = this._Radius + GameGlobals.Singleton.EnemyLungeDistance;
 
-		this._TargetPlayer = PlayerView.AllPlayers.First();
+		this._TargetPlayer = PlayerView.AllPlayers.FirstOrDefault();
 
 		if(null != this._TargetPlayer) {
 			this._Foe = this._TargetPlayer.transform;

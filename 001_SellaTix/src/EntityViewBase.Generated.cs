@@ -194,13 +194,15 @@ public abstract class EntityViewBase : ViewBase
   /// </summary>
   public virtual void TargetChanged (EntityViewModel value)
   {
-      // A null target destroys the current _Target object, and _Target must already be set.
-      if (value == null)
+      // The current target view is destroyed on every change, and a null target gets no new view.
+      if (_Target != null)
       {
           Destroy(_Target.gameObject);
       }
-      // Execution continues after the null branch, so InstantiateView is still called with a null
-      // value.
+      if (value == null)
+      {
+          return;
+      }
       if (_TargetPrefab == null)
       {
           // The cast to EntityViewBase throws if the instantiated view is of any other type.

@@ -336,9 +336,8 @@ public class GameCardsController : MonoSingleton<GameCardsController>
             if (pair.Value.Type == Reward.RewardType.Resource)
             {
                 ResourceReward resourceReward = pair.Value as ResourceReward;
-                // The value is assigned, not added, so with several RESOURCE rewards only the last
-                // one's TotalRewardValue is returned, although every one of them is redeemed.
-                totalRewardValue = resourceReward.TotalRewardValue;
+                // Every RESOURCE reward is redeemed and its TotalRewardValue added to the sum.
+                totalRewardValue += resourceReward.TotalRewardValue;
                 GameCardSdk.Instance.RedeemReward(pair.Key);
             }
 

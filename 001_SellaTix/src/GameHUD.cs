@@ -42,6 +42,7 @@ public class GameHUD : BaseGameViewBase
 	protected GameObject _LevelUpMessage;
 	[SerializeField]
 	protected UILabel _LevelUpBadge;
+	protected IEnumerator _PopupLoop;
 	
 	[SerializeField]
 	protected UISequence _DeathOverlay;
@@ -125,8 +126,13 @@ public class GameHUD : BaseGameViewBase
 		if(null != _LevelUpBadge)
 		{ _LevelUpBadge.text = value.ToString(); }
 		// The level-up popup shows only during Play, so a level set while loading stays silent.
+		// A new level-up restarts the popup, so an earlier one cannot hide it early.
 		if(BaseGame.GameState == GameStates.Play && (null != _LevelUpMessage))
-		{ StartCoroutine(ShowPopup(_LevelUpMessage)); }
+		{
+			if(null != _PopupLoop) StopCoroutine(_PopupLoop);
+			_PopupLoop = ShowPopup(_LevelUpMessage);
+			StartCoroutine(_PopupLoop);
+		}
 		base.LevelChanged (value);
 	}
 	public override void TotalXPChanged (int value)

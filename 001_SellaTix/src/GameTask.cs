@@ -103,15 +103,17 @@ public class GameTask : MonoBehaviour
     public static IEnumerator WaitFinish(GameTask task, Action post = null)
     {
         var done = false;
-        task.EventFinish += (o, e) =>
+        EventHandler handler = (o, e) =>
         {
             done = true;
         };
+        task.EventFinish += handler;
 
         while (!done)
         {
             yield return null;
         }
+        task.EventFinish -= handler;
 
         if (null != post)
         {
@@ -122,15 +124,17 @@ public class GameTask : MonoBehaviour
     public static IEnumerator WaitNext(GameTask task, Action post = null)
     {
         var done = false;
-        task.EventNext += (o, e) =>
+        EventHandler handler = (o, e) =>
         {
             done = true;
         };
+        task.EventNext += handler;
 
         while (!done)
         {
             yield return null;
         }
+        task.EventNext -= handler;
 
         if (null != post)
         {

@@ -184,15 +184,17 @@ public class GameView : BaseGameViewBase
 	// this is a workaround to a bug in Admob struggling to keep the first ad cache primed
 	IEnumerator LazyInit()
 	{
-		// Delays the reward fetch, then polls every 0.1s until the ad manager exists.
+		// Delays the reward fetch, then polls every 0.1s until the ad manager and the card
+		// controller exist and the cards are initialised.
 		yield return new WaitForSeconds(2);
 		
 		HBAdManager adManager = FindObjectOfType(typeof(HBAdManager)) as HBAdManager;
 		GameCardsController gameCards = FindObjectOfType (typeof(GameCardsController)) as GameCardsController;
 		
-		while(adManager == null || !gameCards.HasInit) {
+		while(adManager == null || gameCards == null || !gameCards.HasInit) {
 			yield return new WaitForSeconds(.1f);
 			adManager = FindObjectOfType(typeof(HBAdManager)) as HBAdManager;
+			gameCards = FindObjectOfType (typeof(GameCardsController)) as GameCardsController;
 		}
 		adManager.GetRewards ();
 	}

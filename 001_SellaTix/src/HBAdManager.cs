@@ -76,10 +76,10 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
 
             if (Singleton.HasPressedWatch)
             {
-                // Set before showing the ad, so the do-while below ends after one frame and the
-                // reward runs without waiting for the close callback.
-                Singleton.VideoFinished = true;
-                Singleton.GiveReward = true;
+                // Cleared before showing the ad: the close callback ends the do-while below, and the
+                // reward runs only if the finish callback came first.
+                Singleton.VideoFinished = false;
+                Singleton.GiveReward = false;
 
                 OfferAdView.Inst.WatchButton.gameObject.SetActive(false);
 

@@ -218,8 +218,8 @@ public static class HBUtils
 		for (int i = count - 1; i > 0; i--)
 		{
 			swap = sset[i];
-			// Picks from the whole array each step, not just 0..i.
-			si = UnityEngine.Random.Range(0, count);
+			// Picks from 0..i only, so every order is equally likely.
+			si = UnityEngine.Random.Range(0, i + 1);
 			// Swap both references
 			sset[i] = sset[si];
 			sset[si] = swap;

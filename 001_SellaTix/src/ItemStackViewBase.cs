@@ -68,15 +68,19 @@ public abstract class ItemStackViewBase : ViewBase
     }
 
     /// <summary>
-    /// The old item view is destroyed only when the new value is null. A new view is always
-    /// created, from _TheItemPrefab when one is assigned.
+    /// The old item view is destroyed on every change. A new view is created for a non-null value,
+    /// from _TheItemPrefab when one is assigned.
     /// </summary>
     public virtual void TheItemChanged(ItemViewModel value)
     {
-        if (value == null && _TheItem != null)
+        if (_TheItem != null)
         {
-            // Destroy the view if the new value is null
+            // Destroy the old view
             Destroy(_TheItem.gameObject);
+        }
+        if (value == null)
+        {
+            return;
         }
         // Use the prefab or create a new view if it is null
         if (_TheItemPrefab == null)

@@ -35,15 +35,19 @@ public class PlayFabManager : MonoSingleton<PlayFabManager>
         return PlayFabClientAPI.IsClientLoggedIn();
     }
 
-    void OnDestroy()
+    protected override void OnDestroy()
     {
         PlayerData.Reset();
+        base.OnDestroy();
     }
 
     public void LoginPlayer()
     {
         string deviceid = string.Empty;
 
+        // The Android id is read through Java on an Android build only; other builds use the
+        // device's own identifier.
+#if UNITY_ANDROID && !UNITY_EDITOR
         // Get the Activity context
         AndroidJavaClass jclass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = jclass.GetStatic<AndroidJavaObject>("currentActivity");
@@ -51,6 +55,12 @@ public class PlayFabManager : MonoSingleton<PlayFabManager>
         AndroidJavaClass settingsSecure = new AndroidJavaClass("android.provider.Settings$Secure");
         deviceid = settingsSecure.CallStatic<string>("getString", contentResolver, "android_id");
         _loginType = LoginTypes.Android;
+#else
+        deviceid = SystemInfo.deviceUniqueIdentifier;
+#if UNITY_IOS && !UNITY_EDITOR
+        _loginType = LoginTypes.IOS;
+#endif
+#endif
 
         // A login type saved by an earlier run overrides the Android value set just above, so the
         // switch follows the stored choice.

@@ -101,12 +101,13 @@ public class PlayerController : PlayerControllerBase
   {
     var player = entity as PlayerViewModel;
     var talis = item as TalismanViewModel;
-    // Each talisman name is kept once and saved at once. A duplicate talisman or any other item
-    // goes to the base handler.
+    // Each talisman name is kept once, and saved at once for the local player. A duplicate
+    // talisman or any other item goes to the base handler.
     if (talis != null && !player.HasTalisman(talis.Name))
     {
       player.Talismans.Add(talis);
-      SaveTailsman(player);
+      if (player.IsLocal)
+        SaveTailsman(player);
     }
     else base.ObtainItem(entity, item);
 

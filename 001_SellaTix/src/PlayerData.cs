@@ -402,8 +402,10 @@ public class PlayerData : ISerializable
                 Save();
             }
         }, (error) => {
-            // This is thrown inside the callback, so it never reaches the caller of Load.
-            throw new Exception(error.ErrorMessage);
+            // The callback may run after Load has returned, so the new save that the caller makes
+            // when Load throws is made here.
+            Debug.LogWarning(string.Format("Could not load savedata, creating new file. Reason: {0}", error.ErrorMessage));
+            Save();
         });
     }
 

@@ -158,11 +158,12 @@ public class PlayerHUD : PlayerViewBase
                 break;
         }
 
-        // A null target leaves all arrows hidden and returns the left and down arrows to their
-        // home parent.
+        // A null target leaves all arrows hidden and returns them to their home parent.
         if (null == xform)
         {
             _IndicatorLeft.parent = _IndicatorParent;
+            _IndicatorRight.parent = _IndicatorParent;
+            _IndicatorUp.parent = _IndicatorParent;
             _IndicatorDown.parent = _IndicatorParent;
             return;
         }

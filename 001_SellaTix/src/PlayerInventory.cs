@@ -387,6 +387,10 @@ public class PlayerInventory : PlayerViewBase
 		if (active && null != _TrashDialog) {
 			_TrashDialog.SetActive(false);
 		}
+		// A discard still waiting in the trash is called off, so the stack, panels and tabs are freed.
+		if (active && null != _PendingDiscard) {
+			CancelDiscard();
+		}
 	}
 
 	public void DisplayPickup(string itemName)

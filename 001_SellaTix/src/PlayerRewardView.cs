@@ -33,6 +33,7 @@ public class PlayerRewardView : PlayerViewBase
     ItemViewBase mItemToGive;
     int mItemCountToGive = 1;
     bool mHideRewardWindow;
+    bool mClaimed;
 
     public virtual BaseGameViewModel BaseGame { get { return GameManager.Container.Resolve<BaseGameViewModel>(); } }
 
@@ -80,6 +81,7 @@ public class PlayerRewardView : PlayerViewBase
     {
         yield return new WaitForSeconds(1);
         RewardWindow.SetActive(true);
+        mClaimed = false;
         mHideRewardWindow = true;
     }
 
@@ -93,6 +95,12 @@ public class PlayerRewardView : PlayerViewBase
 
     public void OnClaimClicked()
     {
+        // One claim per window: a second tap before the window closes gives nothing more.
+        if (mClaimed)
+        {
+            return;
+        }
+        mClaimed = true;
         ButtonSprite.enabled = false;
         ButtonLabel.text = "Claimed";
         RewardPlayer();

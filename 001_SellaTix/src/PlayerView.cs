@@ -222,6 +222,7 @@ public class PlayerView : PlayerViewBase, IMortal, IAttacker, IDefender {
 	public override void OnDestroy () {
 		if (Player.IsLocal && null != InputManager.Singleton)
 			InputManager.Singleton.SelectedPlayer = null;
+		AllPlayers.Remove (this);
 		base.OnDestroy ();
 	}
 	#endregion
@@ -276,6 +277,11 @@ public class PlayerView : PlayerViewBase, IMortal, IAttacker, IDefender {
 		_RecoveryLoop = null;
 		_CooldownLoop = null;
 		_DashLoop = null;
+		// A running attack is dropped with the clean-up it would do: striker at rest, bubble on.
+		if (null != _AttackLoop) {
+			if (null != _Striker) _Striker.Deactivate ();
+			if (null != _Bubble) _Bubble.enabled = true;
+		}
 		_AttackLoop = null;
 		AnimAttack (false);
 		AnimRecovery (false);

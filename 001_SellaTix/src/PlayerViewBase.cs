@@ -123,15 +123,19 @@ public abstract class PlayerViewBase : EntityViewBase
     }
 
     /// <summary>
-    /// The old weapon view is destroyed only when the new value is null. A new view is always
-    /// created, from _WeaponPrefab when one is assigned.
+    /// The old weapon view is destroyed on every change. A new view is created for a non-null
+    /// value, from _WeaponPrefab when one is assigned.
     /// </summary>
     public virtual void WeaponChanged(WeaponViewModel value)
     {
-        if (value == null && _Weapon != null)
+        if (_Weapon != null)
         {
-            // Destroy the view if the new value is null
+            // Destroy the old view
             Destroy(_Weapon.gameObject);
+        }
+        if (value == null)
+        {
+            return;
         }
         // Use the prefab or create a new view if it is null
         if (_WeaponPrefab == null)

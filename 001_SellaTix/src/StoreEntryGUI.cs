@@ -23,7 +23,8 @@ public class StoreEntryGUI : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Both start false, so the first UpdateLabels call always sets a colour on each label.
+	/// Both start false, as the price labels start red in the entry prefab, so the first UpdateLabels
+	/// call that finds a price affordable turns its label white.
 	/// </summary>
 	protected bool _AffordCoins = false, _AffordGems = false;
 
@@ -41,16 +42,15 @@ public class StoreEntryGUI : MonoBehaviour
 				_ListedItem = value;
 				_NameLabel.text = HBLocalization.GetLocalText(HBLocalization.ItemNameToID(value.Name));
 
-				// Labels are only switched on here, never off, so reusing an entry for a free item
-				// can leave an old price showing.
+				// A price label shows only for a price above zero, so a reused entry drops an old price.
+				_CoinLabel.gameObject.SetActive(value.Cost > 0);
 				if(value.Cost > 0)
 				{
-					_CoinLabel.gameObject.SetActive(true);
 					_CoinLabel.text = string.Format("{0:N0}", value.Cost);
 				}
+				_GemLabel.gameObject.SetActive(value.GemCost > 0);
 				if(value.GemCost > 0)
 				{
-					_GemLabel.gameObject.SetActive(true);
 					_GemLabel.text = string.Format("{0:N0}", value.GemCost);
 				}
 			}

@@ -58,6 +58,7 @@ public class TeleportBossView : BossView
 	public override void EndSpecial()
 	{
 		SpawnManager.DespawnVFX(_ActiveWarp, 0.0f);
+		_ActiveWarp = null;
 		// Arrives only when the special ends. The warp effect marks the spot until then.
 		_Self.position = _Destination;
 		_SpriteNode.gameObject.SetActive(true);

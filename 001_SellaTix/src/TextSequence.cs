@@ -64,16 +64,16 @@ public class TextSequence : GameTask
     public override void Next()
     {
         _Current++;
-        // Displaying runs before the Next event, and past the end Display calls Finish first, so
-        // listeners see Finish before Next.
-        Display();
 
         if (null != _AutoNextLoop)
         {
             StopCoroutine(_AutoNextLoop);
         }
 
+        // The Next event runs before displaying, and past the end Display calls Finish after it, so
+        // listeners see Next before Finish.
         base.Next();
+        Display();
     }
 
     public override void Previous()

@@ -20,7 +20,7 @@ public class ToggleOnTask : MonoBehaviour
     {
         // Falls back to a GameTask on this object when none is assigned; with neither, nothing is
         // wired.
-        var task = _Task ?? GetComponent<GameTask>();
+        var task = null != _Task ? _Task : GetComponent<GameTask>();
 
         if (null == task)
         {
@@ -68,7 +68,7 @@ public class ToggleOnTask : MonoBehaviour
         // equal.
         if (_Once)
         {
-            var task = _Task ?? GetComponent<GameTask>();
+            var task = null != _Task ? _Task : GetComponent<GameTask>();
 
             if (null == task)
             {

@@ -130,9 +130,15 @@ public class TutorialMelee : Tutorial
         SpawnManager.DespawnVFX(tap, 0f);
 
         currentText.AutoNext(GameGlobals.Singleton.RoomTransitionDelay, 0f);
-        // The final text is closed when the session countdown reaches zero. Finish runs without
-        // waiting for it.
-        ActionOnEvent(h => _ActiveSession.EventCountdownZero += h, () => currentText.Finish());
+        // The final text is closed when the session countdown next reaches zero, and the handler
+        // then leaves the event. Finish runs without waiting for it.
+        EventHandler onCountdownZero = null;
+        onCountdownZero = delegate(object o, EventArgs e)
+        {
+            _ActiveSession.EventCountdownZero -= onCountdownZero;
+            currentText.Finish();
+        };
+        _ActiveSession.EventCountdownZero += onCountdownZero;
 
         PlayerHUD.Singleton.BlockPanels(false);
         PlayerHUD.Singleton.BlockTabs(false);

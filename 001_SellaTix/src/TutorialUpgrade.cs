@@ -51,12 +51,13 @@ public class TutorialUpgrade : Tutorial
 
         // Yield until they click the "upgrades" tab.
         bool upgradeTabActive = false;
-        // Tab index 1 is the upgrades tab. This handler stays subscribed after the tutorial ends.
-        _ActiveMenu.EventTab += delegate(object o, EventArgs e)
+        // Tab index 1 is the upgrades tab. The handler leaves the event once the tab is open.
+        EventHandler onTab = delegate(object o, EventArgs e)
         {
             if(_ActiveMenu.ActiveTabIndex == 1)
                 upgradeTabActive = true;
         };
+        _ActiveMenu.EventTab += onTab;
 
         // If the upgrades tab is already open, tabs are locked and the tutorial waits 3 seconds
         // instead of waiting for a tab event.
@@ -69,6 +70,7 @@ public class TutorialUpgrade : Tutorial
 
         while (!upgradeTabActive)
             yield return null;
+        _ActiveMenu.EventTab -= onTab;
 
         PlayerHUD.Singleton.Indicate(null, ArrowDirection.Down);
         PlayerHUD.Singleton.BlockTabs(true);

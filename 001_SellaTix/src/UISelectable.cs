@@ -119,9 +119,9 @@ public class UISelectable : BaseUISelectable
             }
         }
 
-        // If this was the last member, CurrentGroup falls to the first remaining key, or 0 when no
-        // groups are left.
-        if (!AllGroups.ContainsKey(_UIGroup))
+        // If this was the last member of the current group, CurrentGroup falls to the first
+        // remaining key, or 0 when no groups are left.
+        if (!AllGroups.ContainsKey(_UIGroup) && CurrentGroup == _UIGroup)
         {
             CurrentGroup = AllGroups.Keys.FirstOrDefault();
         }

@@ -39,8 +39,8 @@ public class WeaponViewModel : EquipmentViewModel
                 }
             }
 
-            // Needs at least one non-zero affinity.
-            string concatDmg = keys[0];
+            // A weapon with no non-zero affinity lists no damage.
+            string concatDmg = keys.Count > 0 ? keys[0] : string.Empty;
 
             for (int i = 1; i < keys.Count; ++i)
             {

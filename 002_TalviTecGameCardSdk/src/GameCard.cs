@@ -113,9 +113,13 @@ namespace TalviTec.GameCardSdk
 			{
 				IntPtr keyJava = AndroidJNI.NewStringUTF(entry.Key);
 				IntPtr valueJava = AndroidJNI.NewStringUTF(entry.Value);
-				AndroidJNI.CallObjectMethod(hashMap.GetRawObject(),
+				IntPtr previousJava = AndroidJNI.CallObjectMethod(hashMap.GetRawObject(),
 					JAVA_UTIL_HASHMAP_PUT,
 					new jvalue[] { new jvalue() { l = keyJava }, new jvalue() { l = valueJava } });
+				// The map holds its own references, so the local ones are released each pass.
+				AndroidJNI.DeleteLocalRef(keyJava);
+				AndroidJNI.DeleteLocalRef(valueJava);
+				AndroidJNI.DeleteLocalRef(previousJava);
 			}
 			return hashMap;
 		}

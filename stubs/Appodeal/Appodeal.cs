@@ -1,6 +1,7 @@
 // Stand-in for the Appodeal ad network (a service): initialize records the app key and, for rewarded
 // video, has a video loaded at once; show plays it at once, calling the listener's shown, finished and
-// closed, and counts it in RewardedVideosShown. Set RewardedVideoLoaded false for "no fill".
+// closed, and counts it in RewardedVideosShown. Set RewardedVideoLoaded false for "no fill", and
+// VideoClosedEarly true for a player who closes the video before its end (no finished call).
 using System.Collections.Generic;
 using AppodealAds.Unity.Common;
 
@@ -27,6 +28,7 @@ namespace AppodealAds.Unity.Api
 		public static int RewardedVideosShown;
 		public static int RewardAmount = 1;
 		public static string RewardName = "reward";
+		public static bool VideoClosedEarly;
 		public static List<string> DisabledNetworks = new List<string>();
 		static IRewardedVideoAdListener _listener;
 
@@ -60,7 +62,7 @@ namespace AppodealAds.Unity.Api
 			if (_listener != null)
 			{
 				_listener.onRewardedVideoShown();
-				_listener.onRewardedVideoFinished(RewardAmount, RewardName);
+				if (!VideoClosedEarly) _listener.onRewardedVideoFinished(RewardAmount, RewardName);
 				_listener.onRewardedVideoClosed();
 			}
 			return true;

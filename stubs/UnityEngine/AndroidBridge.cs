@@ -3,7 +3,8 @@
 // nested class, e.g. android.provider.Settings$Secure -> android.provider.Settings.Secure), reached by reflection:
 // constructors, methods and static fields are chosen by name, argument count and argument types; objects cross wrapped
 // in AndroidJavaObject. A missing class, method or field, or any exception thrown on the "Java" side, is an
-// AndroidJavaException. Raw JNI handles (GetRawObject, GetRawClass, NewStringUTF, method ids) index a handle table.
+// AndroidJavaException. Raw JNI handles (GetRawObject, GetRawClass, NewStringUTF, method ids) index a handle table;
+// DeleteLocalRef frees one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -162,6 +163,12 @@ namespace UnityEngine
 		public static IntPtr NewStringUTF(string bytes)
 		{
 			return Ref(bytes);
+		}
+
+		public static void DeleteLocalRef(IntPtr obj)
+		{
+			lock (refs)
+				refs.Remove(obj);
 		}
 
 		public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args)

@@ -105,11 +105,19 @@ namespace SellaTix
             {
                 return _List[index];
             }
-            // Setting by index raises no event, so subscribers see neither the replaced nor the
-            // new item.
+            // Setting by index is a removal of the replaced item and an addition of the new one.
             set
             {
+                T old = _List[index];
                 _List[index] = value;
+                if (null != EventRemove)
+                {
+                    EventRemove(old);
+                }
+                if (null != EventAdd)
+                {
+                    EventAdd(value);
+                }
             }
         }
     }
