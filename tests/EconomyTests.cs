@@ -95,6 +95,15 @@ public class EconomyTests
 			Assert.True(g.RunUntil(() => !OfferAdView.Inst.AdOfferRoot.activeSelf, 5f));
 			Assert.Equal(1, Appodeal.RewardedVideosShown);
 			Assert.Equal(3, g.Game.Gems);
+			// A later offer whose video the player closes before its end gives nothing.
+			bool rewarded = false;
+			Appodeal.VideoClosedEarly = true;
+			HBAdManager.TryAds(() => rewarded = true);
+			Assert.True(g.RunUntil(() => OfferAdView.Inst.AdOfferRoot.activeSelf, 5f));
+			UICamera.Click(OfferAdView.Inst.WatchButton.gameObject);
+			Assert.True(g.RunUntil(() => !OfferAdView.Inst.AdOfferRoot.activeSelf, 5f));
+			Assert.Equal(2, Appodeal.RewardedVideosShown);
+			Assert.False(rewarded);
 		}
 	}
 
@@ -122,6 +131,7 @@ public class EconomyTests
 				PlayerRewardView.DisplayCoinReward = true;
 				Assert.True(g.RunUntil(() => view.RewardWindow.activeSelf, 5f));
 				Assert.Equal("x500", view.RewardCountLabel.text);
+				g.Click("PlayerRewardView", "OnClaimClicked");
 				g.Click("PlayerRewardView", "OnClaimClicked");
 				Assert.Equal(cash + 500, g.Game.Cash);
 				Assert.Equal(cash + 500, g.Data.Cash);

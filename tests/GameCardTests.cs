@@ -105,6 +105,11 @@ public class GameCardTests
 			Assert.True(cards.CollectRescueRewards());
 			Assert.InRange(cards.CollectResourceRewards(), 100, 250);
 			Assert.Empty(Sdk.ReceiveRewards());
+			// Two resource cards taken together give the sum of both.
+			cards.ScheduleResourceReward();
+			cards.ScheduleResourceReward();
+			Assert.Equal(2, com.talvitec.gamecard.GameCardSdk.CollectDueCards(61));
+			Assert.InRange(cards.CollectResourceRewards(), 200, 500);
 		}
 	}
 

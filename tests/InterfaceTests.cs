@@ -52,6 +52,21 @@ public class InterfaceTests
 	}
 
 	[Fact]
+	public void UpgradeTutorialPointsUpAtTheAlertThenPutsTheArrowBack()
+	{
+		using (GameFixture g = new GameFixture()) {
+			Assert.True(g.Play(tutorialsDone: true));
+			g.Game.DidUpgradeTutorial = false;
+			Transform up = g.Find<PlayerHUD>().GetComponentsInChildren<Transform>(true).First(t => t.name == "Up"), home = up.parent;
+			g.Find<GameView>().BeginUpgradeTutorial();
+			Assert.True(up.gameObject.activeSelf);
+			Assert.Same(g.Find<PlayerStatus>().UpgradeAlertObject, up.parent);
+			Assert.True(g.RunUntil(() => !up.gameObject.activeSelf, 8));
+			Assert.Same(home, up.parent);
+		}
+	}
+
+	[Fact]
 	public void PauseQuitMuteAndLabels()
 	{
 		using (GameFixture g = Start()) {

@@ -96,6 +96,16 @@ public class ItemTests
 			g.Click("PlayerInventory", "ConfirmDiscard");
 			Assert.DoesNotContain(g.Player.Inventory, s => s.TheItem.Name == "Bomb");
 			Assert.False(g.Find("PlayerInventory/TrashDialog") != null);
+			// A death while a discard waits calls it off: the stack back in its slot, panels free.
+			ItemStackGUI potion = PickUp(g, "Pickup/potion-health01", "Health Potion");
+			Program.Drag(potion.transform.position, trash); g.Run(0.1f);
+			Assert.True(g.Find("PlayerInventory/TrashDialog").activeSelf);
+			g.PlayerView.ReceiveHit(1000, Affinity.Physical, false);
+			g.Run(0.1f);
+			Assert.Null(g.Find("PlayerInventory/TrashDialog"));
+			Assert.Equal(Vector3.zero, potion.transform.localPosition);
+			Assert.True(potion.GetComponent<Collider2D>().enabled);
+			Assert.Null(g.Find("PanelBlocker"));
 		}
 	}
 
@@ -125,7 +135,12 @@ public class ItemTests
 			g.Tap(0f, 0f);
 			Assert.Equal(40, g.Player.Strength);
 			Assert.Equal(armor, g.Player.Armor);
+			BuffViewModel buff = g.Player.Buffs.Single();
 			Assert.True(g.RunUntil(() => g.Player.Strength == 20, 11f));
+			// Ended: dismissing it afterwards takes nothing more away.
+			Assert.False(buff.IsActive);
+			buff.Dismiss();
+			Assert.Equal(20, g.Player.Strength);
 		}
 	}
 
@@ -149,11 +164,13 @@ public class ItemTests
 			ItemStackGUI bomb = PickUp(g, "Pickup/bomb01", "Bomb");
 			Assert.True(g.RunUntil(() => SpawnManager.EnemyCount > 0, 10f));
 			EnemyViewBase foe = SpawnManager.AllEnemies[0];
+			foe.Enemy.Health = foe.Enemy.CurrentHealth = 1000;
 			g.Tap(bomb);
 			g.Tap(foe);
 			Assert.Contains(SpawnManager.AllMisc, m => m.GetComponent<AreaDamage>() != null);
 			g.Run(0.1f);
-			Assert.True(foe.Enemy.CurrentHealth < foe.Enemy.Health);
+			// One hit of the explosion's 60 damage, less the foe's resistance and armor.
+			Assert.InRange(foe.Enemy.CurrentHealth, 1000 - 60, 999);
 			Assert.Equal(0, bomb.ItemStack.Quantity);
 		}
 	}

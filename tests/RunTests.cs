@@ -162,9 +162,15 @@ public class RunTests
 			pv.ReceiveHit(20, Affinity.Physical, false);
 			Assert.InRange(g.Player.CurrentHealth, 80, 99);
 			Assert.Equal(States.Recovery, g.Player.State);
+			// The lethal hit lands mid-attack: the striker goes back to rest and the bubble on.
+			Assert.True(g.RunUntil(() => g.Player.State == States.Seek, 1f));
+			g.Tap(0f, 2f);
+			Assert.Equal(States.Attack, g.Player.State);
 			pv.ReceiveHit(1000, Affinity.Physical, false);
 			g.Run(0.1f);
 			Assert.Equal(States.Dead, g.Player.State);
+			Assert.False(g.Find<Striker>().GetComponent<Collider2D>().enabled);
+			Assert.True(g.Find("bubble").GetComponent<Collider2D>().enabled);
 			Assert.Equal(GameStates.Shutdown, g.Game.GameState);
 			Assert.Equal(1, g.Data.Deaths);
 			Assert.Equal(0, g.Data.LastStage);
