@@ -46,15 +46,19 @@ public abstract class BuffPotionViewBase : ItemViewBase
     }
 
     /// <summary>
-    /// The old buff view is destroyed only when the new value is null. A new view is always
-    /// created, from _BuffPrefab when one is assigned.
+    /// The old buff view is destroyed on every change. A new view is created for a non-null value,
+    /// from _BuffPrefab when one is assigned.
     /// </summary>
     public virtual void BuffChanged(BuffViewModel value)
     {
-        if (value == null && _Buff != null)
+        if (_Buff != null)
         {
-            // Destroy the view if the new value is null
+            // Destroy the old view
             Destroy(_Buff.gameObject);
+        }
+        if (value == null)
+        {
+            return;
         }
         // Use the prefab or create a new view if it is null
         if (_BuffPrefab == null)
