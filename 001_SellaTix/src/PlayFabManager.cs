@@ -62,7 +62,7 @@ public class PlayFabManager : MonoSingleton<PlayFabManager>
 #endif
 #endif
 
-        // A login type saved by an earlier run overrides the Android value set just above, so the
+        // A login type saved by an earlier run overrides the value set just above, so the
         // switch follows the stored choice.
         GetLinkType();
 
