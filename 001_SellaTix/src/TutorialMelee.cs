@@ -28,14 +28,18 @@ public class TutorialMelee : Tutorial
     }
 
     /// <summary>
-    /// Subscribes an action that ignores the event arguments. The handler is never removed.
+    /// Subscribes an action that ignores the event arguments. The handler removes itself the first
+    /// time it runs.
     /// </summary>
-    protected void ActionOnEvent(Action<EventHandler> sub, Action act)
+    protected void ActionOnEvent(Action<EventHandler> sub, Action<EventHandler> unsub, Action act)
     {
-        sub(delegate(object o, EventArgs e)
+        EventHandler handler = null;
+        handler = delegate(object o, EventArgs e)
         {
+            unsub(handler);
             act();
-        });
+        };
+        sub(handler);
     }
 
     protected override IEnumerator Sequence ()
@@ -132,13 +136,7 @@ public class TutorialMelee : Tutorial
         currentText.AutoNext(GameGlobals.Singleton.RoomTransitionDelay, 0f);
         // The final text is closed when the session countdown next reaches zero, and the handler
         // then leaves the event. Finish runs without waiting for it.
-        EventHandler onCountdownZero = null;
-        onCountdownZero = delegate(object o, EventArgs e)
-        {
-            _ActiveSession.EventCountdownZero -= onCountdownZero;
-            currentText.Finish();
-        };
-        _ActiveSession.EventCountdownZero += onCountdownZero;
+        ActionOnEvent(h => _ActiveSession.EventCountdownZero += h, h => _ActiveSession.EventCountdownZero -= h, () => currentText.Finish());
 
         PlayerHUD.Singleton.BlockPanels(false);
         PlayerHUD.Singleton.BlockTabs(false);
