@@ -160,11 +160,11 @@ namespace TalviTec.GameCardSdk
 			{
 				valuesForEnumEntries = new Dictionary<TEnum, TValue>();
 				enumEntriesForValues = new Dictionary<TValue, TEnum>();
-				using (AndroidJavaClass optionsClass = new AndroidJavaClass(containingClassName))
+				using (AndroidJavaClass containingClass = new AndroidJavaClass(containingClassName))
 				{
 					foreach (KeyValuePair<TEnum, string> enumEntry in fieldNames)
 					{
-						TValue value = optionsClass.GetStatic<TValue>(enumEntry.Value);
+						TValue value = containingClass.GetStatic<TValue>(enumEntry.Value);
 						valuesForEnumEntries.Add(enumEntry.Key, value);
 						enumEntriesForValues.Add(value, enumEntry.Key);
 					}
