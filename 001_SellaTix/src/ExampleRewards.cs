@@ -53,8 +53,8 @@ public class ExampleRewards : MonoBehaviour {
 	/// Collect resource cards.
 	/// </summary>
 	public void CollectResourceRewards() {
-		int resouceRewards = gameCardsController.CollectResourceRewards();
-		myTotalResourceRewards += resouceRewards;
+		int resourceRewards = gameCardsController.CollectResourceRewards();
+		myTotalResourceRewards += resourceRewards;
 		textResourceRewardValue.text = string.Empty + myTotalResourceRewards;
 	}
 }

@@ -80,7 +80,7 @@ public class GameCard_Data : ScriptableObject
         return null;
     }
 
-    public string GetAudioClipExtensionExtension(string name)
+    public string GetAudioClipExtension(string name)
     {
         if (HasAudioClip(name))
         {

@@ -236,62 +236,62 @@ public class GameCardsController : MonoSingleton<GameCardsController>
     //Use this when a user wants to skip through an objective or turn
     public void ScheduleTimeReduction(int minutesUntilDisplay, int minutesUntilExpiration)
     {
-        TimeReductionRewardOffer timeReductionRewardOfferx = GameCardSdk.Instance.GetRewardOffer<TimeReductionRewardOffer>();
+        TimeReductionRewardOffer timeReductionRewardOffer = GameCardSdk.Instance.GetRewardOffer<TimeReductionRewardOffer>();
         // Both times are measured from local DateTime.Now. If minutesUntilExpiration is not larger
         // than minutesUntilDisplay, the offer expires before it would display.
-        timeReductionRewardOfferx.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(minutesUntilExpiration);
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(timeReductionRewardOfferx, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
+        timeReductionRewardOffer.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(minutesUntilExpiration);
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(timeReductionRewardOffer, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
     }
 
     //Use this when a user wants to skip through an objective or turn
     public void ScheduleTimeReduction()
     {
-        TimeReductionRewardOffer timeReductionRewardOfferx = GameCardSdk.Instance.GetRewardOffer<TimeReductionRewardOffer>();
+        TimeReductionRewardOffer timeReductionRewardOffer = GameCardSdk.Instance.GetRewardOffer<TimeReductionRewardOffer>();
         // 4320 minutes is 72 hours, so the offer expires 48 hours after it first displays at the
         // 24 hour mark.
-        timeReductionRewardOfferx.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(4320);
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(timeReductionRewardOfferx, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
+        timeReductionRewardOffer.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(4320);
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(timeReductionRewardOffer, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
     }
 
     //Use this when a user wants to skip through an objective or turn.
     public void ScheduleTurnReminder(int minutesUntilDisplay, int minutesUntilExpiration)
     {
-        TurnReminderRewardOffer turnReminderx = GameCardSdk.Instance.GetRewardOffer<TurnReminderRewardOffer>();
-        turnReminderx.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(minutesUntilExpiration);
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(turnReminderx, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
+        TurnReminderRewardOffer turnReminderRewardOffer = GameCardSdk.Instance.GetRewardOffer<TurnReminderRewardOffer>();
+        turnReminderRewardOffer.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(minutesUntilExpiration);
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(turnReminderRewardOffer, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
 
     }
     //Use this when a user wants to skip through an objective or turn.
     public void ScheduleTurnReminder()
     {
-        TurnReminderRewardOffer turnReminderx = GameCardSdk.Instance.GetRewardOffer<TurnReminderRewardOffer>();
+        TurnReminderRewardOffer turnReminderRewardOffer = GameCardSdk.Instance.GetRewardOffer<TurnReminderRewardOffer>();
         // Same window as ScheduleTimeReduction: the reminder shows at 24 hours and expires at 72
         // hours.
-        turnReminderx.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(4320);
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(turnReminderx, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
+        turnReminderRewardOffer.ExpirationTime = DateTime.Now + TimeSpan.FromMinutes(4320);
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(turnReminderRewardOffer, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
 
     }
 
 
     public void ScheduleResourceReward(int rewardItem1, int rewardItem2, int bonusReward, int minutesUntilDisplay)
     {
-        ResourceRewardOffer resourceRewardOfferx = GameCardSdk.Instance.GetRewardOffer<ResourceRewardOffer>();
-        resourceRewardOfferx.Item1RewardValue = rewardItem1;
-        resourceRewardOfferx.Item2RewardValue = rewardItem2;
-        resourceRewardOfferx.BonusValue = bonusReward;
+        ResourceRewardOffer resourceRewardOffer = GameCardSdk.Instance.GetRewardOffer<ResourceRewardOffer>();
+        resourceRewardOffer.Item1RewardValue = rewardItem1;
+        resourceRewardOffer.Item2RewardValue = rewardItem2;
+        resourceRewardOffer.BonusValue = bonusReward;
         // Resource offers get no ExpirationTime here, unlike the time-reduction and reminder
         // offers.
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(resourceRewardOfferx, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(resourceRewardOffer, DateTime.Now + TimeSpan.FromMinutes(minutesUntilDisplay));
     }
 
 
     public void ScheduleResourceReward()
     {
-        ResourceRewardOffer resourceRewardOfferx = GameCardSdk.Instance.GetRewardOffer<ResourceRewardOffer>();
-        resourceRewardOfferx.Item1RewardValue = 100;
-        resourceRewardOfferx.Item2RewardValue = 200;
-        resourceRewardOfferx.BonusValue = 50;
-        GameCardSdk.Instance.ScheduleGameEventRewardOffer(resourceRewardOfferx, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
+        ResourceRewardOffer resourceRewardOffer = GameCardSdk.Instance.GetRewardOffer<ResourceRewardOffer>();
+        resourceRewardOffer.Item1RewardValue = 100;
+        resourceRewardOffer.Item2RewardValue = 200;
+        resourceRewardOffer.BonusValue = 50;
+        GameCardSdk.Instance.ScheduleGameEventRewardOffer(resourceRewardOffer, DateTime.Now + TimeSpan.FromMinutes(1440)); //24 hours
     }
 
     public int CollectDailyRewards()

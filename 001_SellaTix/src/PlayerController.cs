@@ -107,7 +107,7 @@ public class PlayerController : PlayerControllerBase
     {
       player.Talismans.Add(talis);
       if (player.IsLocal)
-        SaveTailsman(player);
+        SaveTalismans(player);
     }
     else base.ObtainItem(entity, item);
 
@@ -126,7 +126,7 @@ public class PlayerController : PlayerControllerBase
     // Prefs, inventory, talismans and stats go into PlayerData before base.SaveData runs last.
     SavePrefs(player);
     SaveInventory(player);
-    SaveTailsman(player);
+    SaveTalismans(player);
     SaveStats(player);
 
     PlayerData.Singleton.EnemiesDefeatedByName = player.EnemiesDefeatedByName;
@@ -168,7 +168,7 @@ public class PlayerController : PlayerControllerBase
       PlayerData.Singleton.Weapon = player.Weapon.Name;
   }
 
-  protected void SaveTailsman(PlayerViewModel player)
+  protected void SaveTalismans(PlayerViewModel player)
   {
     var index = 0;
     var count = player.Talismans.Count;

@@ -293,8 +293,8 @@ public class PlayerInventory : PlayerViewBase
 		var list = GetStacksInOrder();
 		
 		var favorites = new List<ItemStackGUI>();
-		int numFavorites = list.Count;
-		for (int i = 0; i < numFavorites; i++) {
+		int numStacks = list.Count;
+		for (int i = 0; i < numStacks; i++) {
 			ItemStackGUI stack = list[i];
 			if (stack.ItemStack.FavoriteIndex >= 0) {
 				favorites.Add(stack);

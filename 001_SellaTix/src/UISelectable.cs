@@ -261,14 +261,14 @@ public class UISelectable : BaseUISelectable
         Vector3 mathCenter = GetCenter();
 
         // Throws if this item's group is no longer in AllGroups.
-        List<UISelectable> gropu = AllGroups[UIGroup];
+        List<UISelectable> group = AllGroups[UIGroup];
 
         Dictionary<UISelectable, Vector3> candidates = new Dictionary<UISelectable, Vector3>();
         List<UISelectable> exactMatches = new List<UISelectable>();
 
-        for (int i = 0; i < gropu.Count; i++)
+        for (int i = 0; i < group.Count; i++)
         {
-            UISelectable sel = gropu[i];
+            UISelectable sel = group[i];
 
             if (sel == this || !NGUITools.GetActive(sel))
                 continue;
