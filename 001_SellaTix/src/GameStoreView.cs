@@ -155,10 +155,10 @@ public class GameStoreView : BaseGameViewBase
 		itemQueue.Sort( (a, b) => { return a._Cost.CompareTo(b._Cost); } );
 
 		int itemCount = itemQueue.Count;
-		GameObject prefab = Resources.Load<GameObject>("NGUI/StoreEntry") as GameObject;
+		GameObject prefab = Resources.Load<GameObject>("NGUI/StoreEntry");
 		for (int i = 0; i < itemCount; ++i)
 		{
-			GameObject storeEntry = (GameObject)NGUITools.AddChild(_Table.gameObject, prefab);
+			GameObject storeEntry = NGUITools.AddChild(_Table.gameObject, prefab);
 
 			if (null != _Scroll)
 			{	// HACK: Allow all entries to drag the scrollbar
@@ -181,9 +181,9 @@ public class GameStoreView : BaseGameViewBase
 
 	public void Clear()
 	{
-		foreach (StoreEntryGUI entray in _Entries)
+		foreach (StoreEntryGUI entry in _Entries)
 		{
-			Destroy(entray.gameObject);
+			Destroy(entry.gameObject);
 		}
 
 		_Entries.Clear();

@@ -118,9 +118,8 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
 
         if (gameCardController.HasInit)
         {
-            // The day streak returned is used directly as the coin amount; 0 shows no reward view.
-            int dayStreak = gameCardController.CollectDailyRewards();
-            int reward = dayStreak;
+            // The collected reward value is used directly as the coin amount; 0 shows no reward view.
+            int reward = gameCardController.CollectDailyRewards();
 
             Debug.LogFormat("GameCard: Reward Amount: {0}", reward);
             if (reward > 0)

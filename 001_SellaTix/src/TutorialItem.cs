@@ -52,7 +52,7 @@ public class TutorialItem : Tutorial
         TextSequence currentText = ShowMessage(0, true);
 
         // Wait for the player to kill the breakable object
-        var crate = SpawnManager.SpawnMisc(_BreakablePrefab.transform, pos).GetComponent<EnemyViewBase>() as EnemyViewBase;
+        var crate = SpawnManager.SpawnMisc(_BreakablePrefab.transform, pos).GetComponent<EnemyViewBase>();
         var tap = SpawnManager.SpawnVFX(_TapIndicator, pos);
 
         yield return StartCoroutine(GameTask.WaitNext(currentText));
