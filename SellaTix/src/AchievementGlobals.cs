@@ -5,7 +5,7 @@ using UnityEngine;
 public class AchievementGlobals : SingleResource<AchievementGlobals> {
 	public List<Achievement> achievements;
 
-	public static Achievement getAchivement(string name){
+	public static Achievement getAchievement(string name){
 	
 		// Returns the first match by name, or null if none; a missing asset makes Singleton null
 		// and throws here.

@@ -307,14 +307,14 @@ public class UISelectable : BaseUISelectable
         {
             //We have exact matches, so find out who is mathiest
             other = exactMatches[0];
-            float smalest = candidates[other].sqrMagnitude;
+            float smallestExact = candidates[other].sqrMagnitude;
 
             foreach (UISelectable match in exactMatches)
             {
                 float notSoSmall = candidates[match].sqrMagnitude;
-                if (notSoSmall < smalest)
+                if (notSoSmall < smallestExact)
                 {
-                    smalest = notSoSmall;
+                    smallestExact = notSoSmall;
                     other = match;
                 }
             }
