@@ -351,17 +351,17 @@ public class GameView : BaseGameViewBase
 	/// shuffled index.
 	/// </summary>
 	protected void SpawnBreakablesOnGrid(Transform container){
-		int rows = 4;
-		int cols = 3;
-		int shuffleSize = rows * cols;
+		int cols = 4;
+		int rows = 3;
+		int shuffleSize = cols * rows;
 		var all = new Vector2[shuffleSize];
 		float originX = container.position.x;
 		float originY = container.position.y;
-		float width = 8f / (rows - 1);
-		float height = 4f / (cols - 1);
-		for(int j = 0; j < cols; j++){
-			for(int i = 0; i < rows; i++){
-				all[j*rows+i] = new Vector2((i*width)+originX-4f+Random.Range(width * -0.34f, width * 0.34f),(j*height)+originY-2f+Random.Range(height * -0.3f, height * 0.3f));
+		float width = 8f / (cols - 1);
+		float height = 4f / (rows - 1);
+		for(int j = 0; j < rows; j++){
+			for(int i = 0; i < cols; i++){
+				all[j*cols+i] = new Vector2((i*width)+originX-4f+Random.Range(width * -0.34f, width * 0.34f),(j*height)+originY-2f+Random.Range(height * -0.3f, height * 0.3f));
 			}
 		}
 		var order = shuffleSize.OrderedIndex().Shuffle();
