@@ -657,7 +657,6 @@ public class EnemyView : EnemyViewBase, IMortal, IAttacker, IDefender {
 		
 		EnemyViewBase			targetEnemy = null;
 		float?					distance = null;
-		Vector3					vector;
 
 		// find closest
 		foreach(EnemyViewBase enemy  in SpawnManager.AllEnemies) {
@@ -666,9 +665,7 @@ public class EnemyView : EnemyViewBase, IMortal, IAttacker, IDefender {
 				continue;
 			}
 
-			vector = enemy.transform.position;
-
-			float					enemyDist = (vector - position).sqrMagnitude;
+			float					enemyDist = (enemy.transform.position - position).sqrMagnitude;
 
 			// is first
 			if(!distance.HasValue) {

@@ -26,12 +26,12 @@ public class GetComponentAudio : UBAction
         // Casting to object makes this a plain reference check that skips any overloaded equality.
         if ((object)_Result != null)
         {
-            ((UBVariable<UnityEngine.Object>)_Result).SetValue(context, (UnityEngine.Object)_Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.AudioSource>());
+            _Result.SetValue(context, _Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.AudioSource>());
         }
     }
     public override string ToString()
     {
-        return string.Format("Get audio from {0}", (object)((UBVariableBase)_Component).ToString(base.RootContainer));
+        return string.Format("Get audio from {0}", _Component.ToString(RootContainer));
     }
 
     public override void WriteCode(IUBCSharpGenerator sb)

@@ -26,13 +26,13 @@ public class GetComponentParticleEmitter : UBAction
     {
         if ((object)_Result != null)
         {
-            ((UBVariable<UnityEngine.Object>)_Result).SetValue(context, (UnityEngine.Object)_Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.ParticleEmitter>());
+            _Result.SetValue(context, _Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.ParticleEmitter>());
         }
     }
     public override string ToString()
     {
         // The label shows which component is read, so the block reads clearly in the editor.
-        return string.Format("Get particleEmitter from {0}", (object)((UBVariableBase)_Component).ToString(base.RootContainer));
+        return string.Format("Get particleEmitter from {0}", _Component.ToString(RootContainer));
     }
 
     public override void WriteCode(IUBCSharpGenerator sb)

@@ -26,12 +26,12 @@ public class GetComponentRigidbody : UBAction
         // Casting to object makes this a plain reference check that skips any overloaded equality.
         if ((object)_Result != null)
         {
-            ((UBVariable<UnityEngine.Object>)_Result).SetValue(context, (UnityEngine.Object)_Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.Rigidbody>());
+            _Result.SetValue(context, _Component.GetValueAs<UnityEngine.Component>(context).GetComponent<UnityEngine.Rigidbody>());
         }
     }
     public override string ToString()
     {
-        return string.Format("Get rigidbody from {0}", (object)((UBVariableBase)_Component).ToString(base.RootContainer));
+        return string.Format("Get rigidbody from {0}", _Component.ToString(RootContainer));
     }
 
     public override void WriteCode(IUBCSharpGenerator sb)
