@@ -167,7 +167,7 @@ public class GameView : BaseGameViewBase
 	protected void OnBreakableDied(object sender, System.EventArgs e){
 		var eView = sender as EnemyViewBase;
 		if(null != eView){
-			SpawnLoot(eView.transform.position, SingleResource<GameGlobals>.Singleton.RandomRank(4));
+			SpawnLoot(eView.transform.position, SingleResource<GameGlobals>.Singleton.RandomRank((int)Ranks.Legendary));
 			BaseGame.PropsSmashed++;
 		}
 	}
@@ -323,7 +323,7 @@ public class GameView : BaseGameViewBase
 	protected EnemyViewBase RandomEnemyFromTheme(){
 		// Allowed enemy rank rises by one every 3 player levels, capped at 4. Level 7 allows up to
 		// rank 2.
-		int maxRank = Mathf.Min(BaseGame.Level / 3, 4);
+		int maxRank = Mathf.Min(BaseGame.Level / 3, (int)Ranks.Legendary);
 		int rank = SingleResource<GameGlobals>.Singleton.RandomRank(maxRank);
 		string[] tNames = SingleResource<ResourceMap>.Singleton.EnemyTypesByEnvTheme.Get(BaseGame.CurrentTheme);
 		int tCt = tNames.Length;
@@ -418,7 +418,7 @@ public class GameView : BaseGameViewBase
 	}
 	
 	protected ItemViewBase RandomItem(){
-		int maxRank = 4;
+		int maxRank = (int)Ranks.Legendary;
 		int rank = SingleResource<GameGlobals>.Singleton.RandomRank(maxRank);
 		// Same fallback order as enemy ranks, over ranks 0..4 of potions and castables together;
 		// returns null if none matches.

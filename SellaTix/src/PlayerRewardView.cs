@@ -172,7 +172,7 @@ public class PlayerRewardView : PlayerViewBase
     {
         // Searches each rank at most once, starting from the rolled rank and stepping down;
         // returns null when no potion or castable matches any tried rank.
-        int maxRank = 4;
+        int maxRank = (int)Ranks.Legendary;
         int startRank = SingleResource<GameGlobals>.Singleton.RandomRank(maxRank);
         for (int i = 0; i <= maxRank; i++)
         {
