@@ -1,4 +1,3 @@
-using PowerUnit;
 using System;
 using System.Collections;
 using System.Linq;

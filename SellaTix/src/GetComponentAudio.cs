@@ -1,6 +1,5 @@
 using System;
 using TalviTec.GameCardSdk;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

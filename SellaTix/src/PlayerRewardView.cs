@@ -1,9 +1,7 @@
-using INK;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UIButton = INK.UIButton;
 
 /// <summary>
 /// Pop-up that shows either a coin reward (CoinsToGive) or a random potion or spell reward, then

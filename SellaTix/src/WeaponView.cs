@@ -1,4 +1,3 @@
-using PowerUnit;
 using UnityEngine;
 
 public class WeaponView : WeaponViewBase {
