@@ -96,8 +96,8 @@ public abstract class EnemyViewBase : EntityViewBase
     protected override void InitializeViewModel(ViewModel viewModel)
     {
         base.InitializeViewModel(viewModel);
-        // The cast throws if the model is not an EnemyViewModel. The strings copied here are null
-        // unless set in code.
+        // The cast throws if the model is not an EnemyViewModel. The strings copied here are the
+        // prefab's serialized ones.
         var model = (EnemyViewModel) viewModel;
         model.Type = _Type;
         model.Class = _Class;

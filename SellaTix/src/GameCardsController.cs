@@ -304,14 +304,14 @@ public class GameCardsController : MonoSingleton<GameCardsController>
         IDictionary<string, Reward> receivedRewards = GameCardSdk.Instance.ReceiveRewards();
         foreach (KeyValuePair<string, Reward> pair in receivedRewards)
         {
-            // Resetting per entry keeps a reward that is neither DAILY nor OPT_IN from adding the
-            // previous entry's value a second time. For example, a DAILY worth 40, then a
-            // RESOURCE, then an OPT_IN worth 500 gives 540.
+            // Resetting per entry keeps a reward that is neither Daily nor OptIn from adding the
+            // previous entry's value a second time. For example, a Daily worth 40, then a
+            // Resource, then an OptIn worth 500 gives 540.
             totalRewardValue = 0;
             if (pair.Value.Type == Reward.RewardType.Daily)
             {
                 totalRewardValue = (pair.Value as DailyReward).TotalRewardValue;
-                // Only DAILY and OPT_IN entries are redeemed here. Other types stay in the
+                // Only Daily and OptIn entries are redeemed here. Other types stay in the
                 // received set for CollectResourceRewards and CollectRescueRewards.
                 GameCardSdk.Instance.RedeemReward(pair.Key);
             }
@@ -336,7 +336,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
             if (pair.Value.Type == Reward.RewardType.Resource)
             {
                 ResourceReward resourceReward = pair.Value as ResourceReward;
-                // Every RESOURCE reward is redeemed and its TotalRewardValue added to the sum.
+                // Every Resource reward is redeemed and its TotalRewardValue added to the sum.
                 totalRewardValue += resourceReward.TotalRewardValue;
                 GameCardSdk.Instance.RedeemReward(pair.Key);
             }
@@ -356,7 +356,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
             if (pair.Value.Type == Reward.RewardType.TimeReduction)
             {
 
-                // Any REDUCTION reward counts as a rescue and is redeemed with no further check.
+                // Any TimeReduction reward counts as a rescue and is redeemed with no further check.
                 rescueUsed = true;
                 GameCardSdk.Instance.RedeemReward(pair.Key);
 
@@ -364,7 +364,7 @@ public class GameCardsController : MonoSingleton<GameCardsController>
             }
             else if (pair.Value.Type == Reward.RewardType.TurnReminder)
             {
-                // A REMINDER counts as a rescue only if its video was watched, but it is redeemed
+                // A TurnReminder counts as a rescue only if its video was watched, but it is redeemed
                 // either way, so an unwatched reminder is consumed without effect.
                 if ((pair.Value as TurnReminderReward).IsWatchedVideo == true)
                 {

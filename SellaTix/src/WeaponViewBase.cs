@@ -65,7 +65,7 @@ public abstract class WeaponViewBase : EquipmentViewBase
 
     protected override void InitializeViewModel(ViewModel viewModel)
     {
-        // Base initialization runs first, then Strength, which is 0 unless set in code.
+        // Base initialization runs first, then Strength, the prefab's serialized one.
         base.InitializeViewModel(viewModel);
         var model = (WeaponViewModel) viewModel;
         model.Strength = _Strength;
