@@ -407,18 +407,18 @@ public class EnemyView : EnemyViewBase, IMortal, IAttacker, IDefender {
 		Vector2		orgToThis = this._Body.position - origin;
 		// Swapping the components and negating one gives a perpendicular. The sign of Angle2D
 		// picks which side, e.g. dir (1,0) gives (0,-1) or (0,1).
-		Vector2		proj = new Vector2(dir.y, dir.x);
+		Vector2		perpendicular = new Vector2(dir.y, dir.x);
 
 		// get correct side
 		if(HBUtils.Angle2D(dir, orgToThis) < 0.0f)
 		{
-			proj.y *= -1.0f;
+			perpendicular.y *= -1.0f;
 
 		} else {
-			proj.x *= -1.0f;
+			perpendicular.x *= -1.0f;
 		}
 		
-		Knockback(proj);
+		Knockback(perpendicular);
 	}
 
 	public virtual void ReceiveHit(int damage, Affinity affinity, bool silent) {

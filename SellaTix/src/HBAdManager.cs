@@ -11,7 +11,7 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
 {
     private bool HasPressedEsc;
     private bool HasPressedWatch;
-    private bool VideoFinished;
+    private bool VideoClosed;
     private bool GiveReward;
     private static string appKey = "YOUR_APPODEAL_APP_KEY";
 
@@ -78,7 +78,7 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
             {
                 // Cleared before showing the ad: the close callback ends the do-while below, and the
                 // reward runs only if the finish callback came first.
-                Singleton.VideoFinished = false;
+                Singleton.VideoClosed = false;
                 Singleton.GiveReward = false;
 
                 OfferAdView.Inst.WatchButton.gameObject.SetActive(false);
@@ -90,7 +90,7 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
                 do
                 {
                     yield return null;
-                } while (!Singleton.VideoFinished);
+                } while (!Singleton.VideoClosed);
 
                 if (Singleton.GiveReward)
                 {
@@ -153,7 +153,7 @@ public class HBAdManager : MonoSingleton<HBAdManager>, IRewardedVideoAdListener
     {
         // Close and finish callbacks set flags that AdSequence polls, rather than calling back
         // into it.
-        VideoFinished = true;
+        VideoClosed = true;
     }
 
     public void onRewardedVideoFinished(int amount, string name)

@@ -140,18 +140,18 @@ public class PlayerTalismans : PlayerViewBase {
 	
 	protected void RefreshDescription(TalismanViewModel tvm)
 	{
-		// Fallback id for a talisman that no enemy drops.
-		string enemyid = "enemyname";
+		// Fallback name for a talisman that no enemy drops.
+		string enemyName = "enemyname";
 		if (EnemiesByTalisman.ContainsKey(tvm.Name)) {
-			enemyid = EnemiesByTalisman[tvm.Name];
+			enemyName = EnemiesByTalisman[tvm.Name];
 		}
 		int kills = 0;
-		if (Player.EnemiesDefeatedByName.ContainsKey(enemyid)) {
-			kills = Player.EnemiesDefeatedByName[enemyid];
+		if (Player.EnemiesDefeatedByName.ContainsKey(enemyName)) {
+			kills = Player.EnemiesDefeatedByName[enemyName];
 		}
 		int left = tvm.KillsRequired - kills;
 		string name = string.Format("{0} {1}",
-			HBLocalization.GetLocalText(HBLocalization.EnemyNameToID(enemyid)),
+			HBLocalization.GetLocalText(HBLocalization.EnemyNameToID(enemyName)),
 			HBLocalization.GetLocalText("term_talisman")
 		);
 		// The unlock hint appears only while kills are still required.

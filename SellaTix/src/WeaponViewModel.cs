@@ -30,21 +30,21 @@ public class WeaponViewModel : EquipmentViewModel
     {
         get
         {
-            List<string> keys = new List<string>();
+            List<string> damageTexts = new List<string>();
             foreach (KeyValuePair<Affinity, int> kvp in DamageTypes)
             {
                 if (kvp.Value != 0)
                 {
-                    keys.Add(string.Format(HBLocalization.GetLocalText("weapon_dmg"), kvp.Value, kvp.Key));
+                    damageTexts.Add(string.Format(HBLocalization.GetLocalText("weapon_dmg"), kvp.Value, kvp.Key));
                 }
             }
 
             // A weapon with no non-zero affinity lists no damage.
-            string concatDmg = keys.Count > 0 ? keys[0] : string.Empty;
+            string concatDmg = damageTexts.Count > 0 ? damageTexts[0] : string.Empty;
 
-            for (int i = 1; i < keys.Count; ++i)
+            for (int i = 1; i < damageTexts.Count; ++i)
             {
-                concatDmg = string.Format("{0}, {1}", concatDmg, keys[i]);
+                concatDmg = string.Format("{0}, {1}", concatDmg, damageTexts[i]);
             }
 
             return string.Format("{0}\n{1}", concatDmg, base.Details);
